@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Gives the object a random rotation once, when it wakes.
+/// </summary>
+public class CFX_Demo_RandomDir : MonoBehaviour
+{
+    public Vector3 min = new Vector3(0, 0, 0);
+    /// <summary>
+    /// By default only the Y angle varies, between 0 and 360 degrees.
+    /// </summary>
+    public Vector3 max = new Vector3(0, 360, 0);
+
+    void Awake()
+    {
+        transform.eulerAngles = new Vector3(
+            UnityEngine.Random.Range(min.x, max.x),
+            UnityEngine.Random.Range(min.y, max.y),
+            UnityEngine.Random.Range(min.z, max.z)
+        );
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class IntroUICoordinator : MonoBehaviour
+{
+	#region properties
+	public string PlayingSceneName
+	{
+		get {
+			// Returns null when no mode is selected, and the loader then gets a null scene name.
+			GameplayModeConfig gameplayMode = GameplayOptions.SharedOptions.GetSelectedModeConfig(GameplayConfig.SharedConfig);
+			
+			if (gameplayMode == null)
+			{
+				return null;
+			}
+			
+			return gameplayMode.PlayingSceneName;
+		}
+	}
+	#endregion
+	
+	// Public methods
+	#region methods
+	public void BeginLoadingGame()
+	{
+		LoadingController loadingController = LoadingController.SharedController;
+		loadingController.NextSceneName = PlayingSceneName;
+		loadingController.StartLoading();
+	}
+	#endregion
+}
