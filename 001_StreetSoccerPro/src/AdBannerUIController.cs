@@ -140,7 +140,7 @@ public class AdBannerUIController : MonoBehaviour
         }
 
         // Listeners are told whether the banner was shown or dismissed.
-        UIPresented.Notify(this, presented);
+        EventUtilities.Notify(UIPresented, this, presented);
     }
 
     public void SwitchAds()

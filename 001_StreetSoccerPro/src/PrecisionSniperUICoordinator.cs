@@ -1,4 +1,5 @@
 using UnityEngine;
+using StreetSoccerPro.EventArguments.Gameplay;
 
 /// <summary>
 /// Coordinates the precision sniper HUD: it is hidden until gameplay starts, and the per-round

@@ -1,4 +1,5 @@
 using UnityEngine;
+using StreetSoccerPro.EventArguments.Gameplay;
 
 /// <summary>
 /// Drives the quick sniper HUD: a countdown timer, the score and best score, the combo decay bar,

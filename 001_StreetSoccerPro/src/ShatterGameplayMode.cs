@@ -4,17 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using StreetSoccerPro;
-using StreetSoccerPro.Animation;
-using StreetSoccerPro.Arena;
-using StreetSoccerPro.Core;
-using StreetSoccerPro.Core.Gameplay;
-using StreetSoccerPro.Core.UI;
-using StreetSoccerPro.Effects;
 using StreetSoccerPro.EventArguments.Gameplay;
 using StreetSoccerPro.Gameplay.TargetSequence;
-using StreetSoccerPro.Player;
-using StreetSoccerPro.Playable;
-using StreetSoccerPro.UI.Widgets;
 
 /// <summary>
 /// Stage mode: walks its child stages in order and finishes gameplay when the last stage's targets

@@ -1,4 +1,5 @@
 using UnityEngine;
+using StreetSoccerPro.EventArguments.Gameplay;
 
 /// <summary>
 /// Drives the shatter mode HUD. The timer counts time elapsed rather than time left.

@@ -4,22 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 using StreetSoccerPro;
-using StreetSoccerPro.Animation;
-using StreetSoccerPro.Arena;
-using StreetSoccerPro.AttributeTypes;
-using StreetSoccerPro.Core;
-using StreetSoccerPro.Core.Gameplay;
-using StreetSoccerPro.Core.UI;
-using StreetSoccerPro.Dev;
-using StreetSoccerPro.Effects;
 using StreetSoccerPro.EventArguments.Gameplay;
-using StreetSoccerPro.Gameplay.Goalie;
-using StreetSoccerPro.Gameplay.Juggling;
 using StreetSoccerPro.Gameplay;
 using StreetSoccerPro.Gameplay.TargetSequence;
-using StreetSoccerPro.Player;
-using StreetSoccerPro.Playable;
-using StreetSoccerPro.UI.Widgets;
 
 /// <summary>
 /// Timed-target mode: one target respawns at random anchors, and stages apply modifiers one after

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using StreetSoccerPro.Gameplay.TargetSequence;
 
 /// <summary>
 /// A stage counts hits from the gameplay mode's score controller and raises Cleared once, when the

@@ -7,7 +7,7 @@ public class AdvertisementBinding
     /// Each member name is sent to the native layer as text through ToString, so renaming a member
     /// changes the string the Java side receives.
     /// </summary>
-    public enum AvailableNetworkNames { ChartboostNetwork, RevmobNetwork, KiipNetwork };
+    public enum AvailableNetworkNames { ChartboostNetwork, RevmobNetwork, KiipNetwork, admob };
 
     public AdvertisementBinding() {}
 

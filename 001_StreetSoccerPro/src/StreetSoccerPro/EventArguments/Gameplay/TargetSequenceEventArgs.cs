@@ -1,14 +1,7 @@
 using UnityEngine;
 using System;
 
-using StreetSoccerPro.Arena;
-using StreetSoccerPro.AttributeTypes;
-using StreetSoccerPro.Dev;
-using StreetSoccerPro.Effects;
-using StreetSoccerPro.Gameplay.Goalie;
-using StreetSoccerPro.Gameplay.Juggling;
 using StreetSoccerPro.Gameplay.TargetSequence;
-using StreetSoccerPro.Player;
 
 namespace StreetSoccerPro.EventArguments.Gameplay
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using StreetSoccerPro.Arena;
 
 namespace StreetSoccerPro.Gameplay.TargetSequence
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using StreetSoccerPro.Effects;
-using StreetSoccerPro.Core.Gameplay;
 
 namespace StreetSoccerPro.Gameplay.TargetSequence
 {
