@@ -346,8 +346,7 @@ public class CustomizationController : MonoBehaviour
 		// The shot type's unlocked flag is set here.
 		shotType.Unlocked = options.PayCoins(shotType.CoinCost);
 		
-		// UnlockedShotTypes is not changed in this method, so Save writes back the same entries it
-		// read.
+		UnlockedShotTypes[shotType.name] = shotType.Unlocked;
 		Save();
 		
 		if (shotType.Unlocked)

@@ -178,7 +178,7 @@ public class CustomizationMenuUICoordinator : MonoBehaviour
 		
 		// The coin total is rounded, so 12.5 coins shows as 12 and 13.5 as 14 under Unity's
 		// round-half-to-even rule.
-		UIController.CoinsTotalLabel.text = coinsTotal.ToString(LockedCostTextFormat);
+		UIController.CoinsTotalLabel.text = string.Format(LockedCostTextFormat, coinsTotal);
 	}
 	
 	private void SetupLockedUI()

@@ -36,7 +36,7 @@ public class CustomizationSceneController : MonoBehaviour
 		BeginListeningToCameraMovementEvents();
 	}
 
-	public void Destroy()
+	public void OnDestroy()
 	{
 		EndListeningToMenuCoordinatorEvents();
 		EndListeningToCameraMovementEvents();

@@ -66,7 +66,7 @@ public class GameCenterCoordinator : MonoBehaviour
 		}
 
 
-		PlayGameServices.submitScore("YOUR_LEADERBOARD_ID", highestScore);
+		PlayGameServices.submitScore(HighScoreLeaderboardId, highestScore);
 	}
 
 	public void OnDestroy()

@@ -121,12 +121,14 @@ public class GameOverUICoordinator : MonoBehaviour
 		UIEnabled = false;
 		
 		BeginListeningToGameplayEvents();
+		BeginListeningToAdBannerEvents();
 		BeginListeningToUIEvents();
 	}
 	
 	public void OnDestroy()
 	{
 		EndListeningToGameplayEvents();
+		EndListeningToAdBannerEvents();
 		EndListeningToUIEvents();
 	}
 

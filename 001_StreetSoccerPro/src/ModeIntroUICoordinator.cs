@@ -80,6 +80,7 @@ public class ModeIntroUICoordinator : IntroUICoordinator
 
         UIController.ModeTitleLabel.text = selectedMode.ModeName;
         UIController.ModeDescriptionLabel.text = selectedMode.ModeDescription;
+        UIController.HighScoreValueLabel.text = GameplayStatistics.MainStatistics.GetHighestScore(options.SelectedModeIndex).ToString("d5");
         // Coins are floored before formatting, so 12.9 shows as 12.
         UIController.CoinTotalLabel.text = Mathf.FloorToInt(options.CoinsEarned).ToString(CoinAmountTextFormat);
         
@@ -158,9 +159,9 @@ public class ModeIntroUICoordinator : IntroUICoordinator
     {
         GameplayOptions options = GameplayOptions.SharedOptions;
         GameplayConfig configs = GameplayConfig.SharedConfig;
-        // The difficulty index is stepped with the mode config index helpers, as the next handler
-        // does too.
-        options.SelectedDifficultyIndex = configs.GetPreviousModeConfigIndex(options.SelectedDifficultyIndex);
+        // The difficulty index is stepped with the difficulty config index helpers, as the next
+        // handler does too.
+        options.SelectedDifficultyIndex = configs.GetPreviousDifficultyConfigIndex(options.SelectedDifficultyIndex);
 
         SetupUI();
     }
@@ -170,7 +171,7 @@ public class ModeIntroUICoordinator : IntroUICoordinator
         GameplayOptions options = GameplayOptions.SharedOptions;
         GameplayConfig configs = GameplayConfig.SharedConfig;
 
-        options.SelectedDifficultyIndex = configs.GetNextModeConfigIndex(options.SelectedDifficultyIndex);
+        options.SelectedDifficultyIndex = configs.GetNextDifficultyConfigIndex(options.SelectedDifficultyIndex);
         SetupUI();
     }
     

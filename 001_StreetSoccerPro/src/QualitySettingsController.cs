@@ -49,5 +49,6 @@ public class QualitySettingsController : MonoBehaviour
 	}
 	private void ApplyAndSetQuality(Quality newQuality){
 		this.currentQuality = newQuality;
+		this.shaderManager.setMaximumLODValue((int)newQuality);
 	}
 }

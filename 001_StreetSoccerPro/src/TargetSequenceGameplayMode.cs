@@ -322,6 +322,8 @@ public class TargetSequenceGameplayMode : GameplayMode
 
 		this.EndListeningToTargetEvents(target);
 
+		this.TeardownCurrentStage();
+
 		// Undo the radius-based anchor shifts so the next run starts from the original positions.
 		this.ResetAnchors();
 

@@ -60,7 +60,7 @@ public class UltimateSniperUICoordinator : MonoBehaviour
     {
         // Elapsed time is clamped to 0..999 seconds.
         float time = Mathf.Clamp(GameplayMode.Timer.Elapsed, 0, 999);
-        UIController.TimerLabel.text = time.ToString("c0");
+        UIController.TimerLabel.text = ((int)time).ToString("d3");
     }
 
     private void BeginListeningToGameplayEvents()
