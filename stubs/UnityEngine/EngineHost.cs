@@ -57,9 +57,16 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        internal static IEnumerable<GameObject> Objects
+        /// <summary>Every object of the loaded scenes and those kept across loads, in creation order.</summary>
+        public static IEnumerable<GameObject> Objects
         {
-            get { return objects.Where(gameObject => !gameObject.destroyed).ToList(); }
+            get { return objects.Where(gameObject => !gameObject.destroyed && !gameObject.transform.root.gameObject.isAsset).ToList(); }
+        }
+
+        /// <summary>Takes the object out of the scene as a prefab template: it never runs, and Instantiate copies it.</summary>
+        public static void MakePrefab(GameObject gameObject)
+        {
+            gameObject.isAsset = true;
         }
 
         public static void RegisterScene(string name, Action build)

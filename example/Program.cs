@@ -1,0 +1,179 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Plays the host's part for the game's scripts: registers the scenes, boots the first one, runs the
+/// player loop and turns typed commands (one a line) into the player's input.
+/// </summary>
+public static class Program
+{
+    private static int recordsShown;
+
+    public static void Main(string[] args)
+    {
+        string dataFolder = "playerprefs";
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            if (args[i] == "--data")
+            {
+                dataFolder = args[i + 1];
+            }
+            else if (args[i] == "--seed")
+            {
+                UnityEngine.Random.seed = int.Parse(args[i + 1]);
+            }
+        }
+        Start(dataFolder);
+        Console.WriteLine("Booted. Commands: wait S | press OBJECT METHOD [ARG] | swipe X1 Y1 X2 Y2 [S] | key KEYCODE | focus on|off | native OBJECT METHOD ARG | load SCENE | show | prefs | quit");
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+            try
+            {
+                Console.WriteLine(Run(line.Trim()));
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine("error: bad number in '" + line.Trim() + "'");
+            }
+        }
+        PlayerPrefs.Save();
+        Console.WriteLine("PlayerPrefs saved to " + Path.GetFullPath(dataFolder) + ". Bye.");
+    }
+
+    /// <summary>An Android phone: registers the scenes, keeps PlayerPrefs in the folder and loads "Boot".</summary>
+    public static void Start(string dataFolder)
+    {
+        EngineHost.Platform = RuntimePlatform.Android;
+        Screen.SetResolution(480, 800, true);
+        PlayerPrefs.UseFolder(dataFolder);
+        Scenes.Register();
+        Application.LoadLevel("Boot");
+        EngineHost.Step();
+    }
+
+    public static string Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return "";
+        }
+        string rest = string.Join(" ", words.Skip(1));
+        switch (words[0])
+        {
+            case "wait":
+                EngineHost.Run(Number(words, 1));
+                return "waited " + words[1] + " s";
+            case "press":
+            case "native":
+                return Send(words);
+            case "swipe":
+                return Swipe(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4), words.Length > 5 ? Number(words, 5) : 0.2f);
+            case "key":
+                KeyCode key;
+                if (!Enum.TryParse(rest, out key))
+                {
+                    return "error: unknown key " + rest;
+                }
+                Input.PressKey(key);
+                EngineHost.Step();
+                return "pressed key " + key;
+            case "focus":
+                EngineHost.SetFocus(rest == "on");
+                EngineHost.Step();
+                return "focus " + rest;
+            case "load":
+                Application.LoadLevel(rest);
+                EngineHost.Step();
+                return "loaded " + string.Join(", ", EngineHost.LoadedScenes);
+            case "show":
+                return Show();
+            case "prefs":
+                return string.Join(Environment.NewLine, PlayerPrefs.All.Select(pair => pair.Key + " = " + pair.Value));
+            default:
+                return "error: unknown command " + words[0];
+        }
+    }
+
+    private static float Number(string[] words, int index)
+    {
+        if (index >= words.Length)
+        {
+            throw new FormatException();
+        }
+        return float.Parse(words[index], CultureInfo.InvariantCulture);
+    }
+
+    // What a bound button or the Java side does: a message, with its argument if any, to a named object.
+    private static string Send(string[] words)
+    {
+        if (words.Length < 3)
+        {
+            return "error: usage: " + words[0] + " OBJECT METHOD [ARG]";
+        }
+        GameObject target = GameObject.Find(words[1]);
+        if (target == null)
+        {
+            return "error: no active object named " + words[1];
+        }
+        int errors = EngineHost.Errors.Count;
+        if (words.Length > 3)
+        {
+            target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+        }
+        else
+        {
+            target.SendMessage(words[2]);
+        }
+        EngineHost.Step();
+        return EngineHost.Errors.Count > errors ? "error: " + EngineHost.Errors.Last() : (words[0] == "press" ? "pressed " : "sent ") + words[1] + "." + words[2];
+    }
+
+    // One finger moves in steps over the given seconds, then lifts.
+    private static string Swipe(float x1, float y1, float x2, float y2, float seconds)
+    {
+        int steps = Math.Max(2, (int)Math.Round(seconds / EngineHost.FixedStep));
+        for (int i = 0; i <= steps; i++)
+        {
+            float t = (float)i / steps;
+            Input.SetTouch(new Vector2(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t));
+            EngineHost.Step();
+        }
+        Input.SetTouch(null);
+        EngineHost.Step();
+        EngineHost.Step();
+        return "swiped (" + x1 + ", " + y1 + ") -> (" + x2 + ", " + y2 + ")";
+    }
+
+    /// <summary>The screen as text: scenes, active labels and textures, then what the stand-ins recorded since the last show.</summary>
+    public static string Show()
+    {
+        var screen = new System.Text.StringBuilder("scenes: " + string.Join(", ", EngineHost.LoadedScenes));
+        foreach (GameObject gameObject in EngineHost.Objects.Where(gameObject => gameObject.activeInHierarchy))
+        {
+            foreach (UIWidget widget in gameObject.GetComponents<UIWidget>())
+            {
+                string shown = widget is UILabel ? "\"" + ((UILabel)widget).text + "\"" + (((UILabel)widget).effectStyle == UILabel.Effect.None ? "" : " (selected)")
+                    : widget is UITexture ? "texture " + (((UITexture)widget).mainTexture == null ? "none" : ((UITexture)widget).mainTexture.name)
+                    : widget is UISprite && ((UISprite)widget).fillAmount < 1f ? "sprite " + ((UISprite)widget).spriteName + " filled " + ((UISprite)widget).fillAmount.ToString("0%")
+                    : null;
+                if (shown != null && widget.color.a > 0f)
+                {
+                    screen.AppendLine().Append("  " + gameObject.name + ": " + shown);
+                }
+            }
+        }
+        recordsShown = Math.Min(recordsShown, EngineHost.Records.Count);
+        foreach (string record in EngineHost.Records.Skip(recordsShown))
+        {
+            screen.AppendLine().Append("  > " + record);
+        }
+        recordsShown = EngineHost.Records.Count;
+        return screen.ToString();
+    }
+}
