@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -5,14 +8,56 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from a reset player, empty PlayerPrefs and a seeded Random.
+/// Each test starts from a reset player, empty PlayerPrefs in a fresh folder and a seeded Random,
+/// and plays through the example host's scenes and commands as a player would.
 /// </summary>
 public abstract class EngineTest
 {
+    protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "street-soccer-tests", Guid.NewGuid().ToString());
+
     protected EngineTest()
     {
         EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
-        Random.seed = 1;
+        PlayGameServices.AuthenticationFails = false;
+        PlayerPrefs.UseFolder(DataFolder);
+        UnityEngine.Random.seed = 1;
+    }
+
+    /// <summary>Boots the program and waits for the main menu.</summary>
+    protected void Boot()
+    {
+        Program.Start(DataFolder);
+        EngineHost.Run(1f);
+    }
+
+    protected static void Play(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Assert.DoesNotContain("error", Program.Run(command));
+        }
+    }
+
+    /// <summary>The text of the label at "Object/Child/..." among the active objects.</summary>
+    protected static string Text(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    protected static GameObject Find(string path)
+    {
+        string[] names = path.Split(new[] { '/' }, 2);
+        GameObject root = GameObject.Find(names[0]);
+        return names.Length == 1 ? root : root.transform.Find(names[1]).gameObject;
+    }
+
+    protected static bool Recorded(string part)
+    {
+        return EngineHost.Records.Any(record => record.Contains(part));
+    }
+
+    protected static string Scene
+    {
+        get { return string.Join(", ", EngineHost.LoadedScenes); }
     }
 }
