@@ -41,6 +41,8 @@ public static class Program
                 Console.WriteLine("error: bad number in '" + line.Trim() + "'");
             }
         }
+        // Leaving the app takes its focus, which saves the options and statistics, as on a device.
+        EngineHost.SetFocus(false);
         PlayerPrefs.Save();
         Console.WriteLine("PlayerPrefs saved to " + Path.GetFullPath(dataFolder) + ". Bye.");
     }
@@ -116,11 +118,18 @@ public static class Program
         {
             return "error: usage: " + words[0] + " OBJECT METHOD [ARG]";
         }
-        GameObject target = GameObject.Find(words[1]);
+        // A name may hold spaces and a path below a named object ("Colors/01 Cell"): the longest run of words naming one.
+        int nameLength = words.Length - 2;
+        GameObject target;
+        while ((target = Find(string.Join(" ", words, 1, nameLength))) == null && nameLength > 1)
+        {
+            nameLength--;
+        }
         if (target == null)
         {
-            return "error: no active object named " + words[1];
+            return "error: no active object named " + string.Join(" ", words, 1, words.Length - 2);
         }
+        words = new[] { words[0], string.Join(" ", words, 1, nameLength) }.Concat(words.Skip(1 + nameLength)).ToArray();
         int errors = EngineHost.Errors.Count;
         if (words.Length > 3)
         {
@@ -132,6 +141,15 @@ public static class Program
         }
         EngineHost.Step();
         return EngineHost.Errors.Count > errors ? "error: " + EngineHost.Errors.Last() : (words[0] == "press" ? "pressed " : "sent ") + words[1] + "." + words[2];
+    }
+
+    /// <summary>The active object of that name, or a path below it ("Colors/01 Cell").</summary>
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Split(new[] { '/' }, 2);
+        GameObject found = GameObject.Find(names[0]);
+        Transform child = found != null && names.Length > 1 ? found.transform.Find(names[1]) : null;
+        return names.Length == 1 ? found : child != null ? child.gameObject : null;
     }
 
     // One finger moves in steps over the given seconds, then lifts.
@@ -168,6 +186,7 @@ public static class Program
                 }
             }
         }
+        screen.Append(MatchScenes.ScreenPositions());
         recordsShown = Math.Min(recordsShown, EngineHost.Records.Count);
         foreach (string record in EngineHost.Records.Skip(recordsShown))
         {

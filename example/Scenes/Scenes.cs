@@ -12,7 +12,13 @@ public static class Scenes
         EngineHost.RegisterScene("ModeIntro", MenuScenes.BuildModeIntro);
         EngineHost.RegisterScene("LiteIntro", MenuScenes.BuildLiteIntro);
         EngineHost.RegisterScene("Loading", MenuScenes.BuildLoading);
-        foreach (string playingScene in new[] { "Quick Sniper", "Precision Sniper", "Shatter", "Ultimate Sniper" })
+        EngineHost.RegisterScene("Customization", CustomizationScene.Build);
+        EngineHost.RegisterScene("Quick Sniper", MatchScenes.BuildQuickSniper);
+        foreach (string quality in MatchScenes.QualitySuffixes)
+        {
+            EngineHost.RegisterScene("Street" + quality, MatchScenes.BuildStreet);
+        }
+        foreach (string playingScene in new[] { "Precision Sniper", "Shatter", "Ultimate Sniper" })
         {
             EngineHost.RegisterScene(playingScene, () => SceneKit.Label("Placeholder", null, playingScene));
         }

@@ -18,7 +18,6 @@ public abstract class EngineTest
     protected EngineTest()
     {
         EngineHost.Reset();
-        PlayGameServices.AuthenticationFails = false;
         PlayerPrefs.UseFolder(DataFolder);
         UnityEngine.Random.seed = 1;
     }
@@ -46,9 +45,7 @@ public abstract class EngineTest
 
     protected static GameObject Find(string path)
     {
-        string[] names = path.Split(new[] { '/' }, 2);
-        GameObject root = GameObject.Find(names[0]);
-        return names.Length == 1 ? root : root.transform.Find(names[1]).gameObject;
+        return Program.Find(path);
     }
 
     protected static bool Recorded(string part)
@@ -56,8 +53,9 @@ public abstract class EngineTest
         return EngineHost.Records.Any(record => record.Contains(part));
     }
 
+    /// <summary>The scene loaded singly (an environment may be loaded on top of it).</summary>
     protected static string Scene
     {
-        get { return string.Join(", ", EngineHost.LoadedScenes); }
+        get { return EngineHost.LoadedScenes.FirstOrDefault(); }
     }
 }
