@@ -49,4 +49,9 @@ public class CustomizationItemTableController : UITableController<DifficultyTabl
         // receives when added as a child.
         cellController.transform.localScale = CellPrefab.transform.localScale;
     }
+
+    public override void UpdateSelectedCell(DifficultyTableCellController cellController, int index, bool selected)
+    {
+        cellController.Selected = selected;
+    }
 }
