@@ -11,6 +11,7 @@ using UnityEngine;
 public static class Program
 {
     private static int recordsShown;
+    private static AchievementCenter watchedCenter;
 
     public static void Main(string[] args)
     {
@@ -41,10 +42,15 @@ public static class Program
                 Console.WriteLine("error: bad number in '" + line.Trim() + "'");
             }
         }
-        // Leaving the app takes its focus, which saves the options and statistics, as on a device.
+        Quit();
+        Console.WriteLine("PlayerPrefs saved to " + Path.GetFullPath(dataFolder) + ". Bye.");
+    }
+
+    /// <summary>Leaving the app takes its focus, which saves the options and statistics, as on a device; then PlayerPrefs are written.</summary>
+    public static void Quit()
+    {
         EngineHost.SetFocus(false);
         PlayerPrefs.Save();
-        Console.WriteLine("PlayerPrefs saved to " + Path.GetFullPath(dataFolder) + ". Bye.");
     }
 
     /// <summary>An Android phone: registers the scenes, keeps PlayerPrefs in the folder and loads "Boot".</summary>
@@ -60,6 +66,7 @@ public static class Program
 
     public static string Run(string line)
     {
+        WatchAchievements();
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
@@ -99,6 +106,16 @@ public static class Program
                 return string.Join(Environment.NewLine, PlayerPrefs.All.Select(pair => pair.Key + " = " + pair.Value));
             default:
                 return "error: unknown command " + words[0];
+        }
+    }
+
+    // Completions are recorded as they happen, once the main menu has loaded the achievement center.
+    private static void WatchAchievements()
+    {
+        if (AchievementCenter.DefaultCenterCreated && watchedCenter != AchievementCenter.defaultCenter)
+        {
+            watchedCenter = AchievementCenter.defaultCenter;
+            watchedCenter.AchievementCompleted += achievement => EngineHost.Record("Achievement completed: " + achievement.Config.Title);
         }
     }
 
@@ -185,8 +202,19 @@ public static class Program
                     screen.AppendLine().Append("  " + gameObject.name + ": " + shown);
                 }
             }
+            foreach (Renderer renderer in gameObject.GetComponents<Renderer>().Where(renderer => renderer.material.mainTexture != null))
+            {
+                screen.AppendLine().Append("  " + gameObject.name + ": " + renderer.material.mainTexture.name + " in " + renderer.material.color);
+            }
         }
         screen.Append(MatchScenes.ScreenPositions());
+        if (AchievementCenter.DefaultCenterCreated)
+        {
+            foreach (AchievementController achievement in AchievementCenter.DefaultCenter.Achievements)
+            {
+                screen.AppendLine().Append("  achievement " + achievement.Config.Title + ": " + achievement.Progress.ToString("0%"));
+            }
+        }
         recordsShown = Math.Min(recordsShown, EngineHost.Records.Count);
         foreach (string record in EngineHost.Records.Skip(recordsShown))
         {
