@@ -203,15 +203,8 @@ public static class MatchScenes
     /// </summary>
     public static T TargetSequence<T>(Rig rig, string title, int configIndex) where T : TargetSequenceGameplayMode
     {
-        GameObject target = Make("Target", rig.Root, 0f, 1.7f, 12.5f);
-        SphereCollider face = target.Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.5f);
-        Make("Bullseye", target.transform, 0f, 0f, -0.01f).Add<Renderer>();
-        GameObject aim = Make("Aim Assist", target.transform);
-        aim.Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.9f);
-        target.Add<MovementController>("movementDelayBase", 1f, "movementDurationBase", 2f);
-        TargetController controller = target.Add<TargetController>("referenceCollider", face);
-        target.SetActive(false);
-        Make("Crowd", rig.Root).Add<AudioTargetCoordinator>("targetController", controller, "cheeringClipName", "Cheering", "volumeClipGoal", 1f, "volumeClipFail", 0.6f);
+        TargetController controller = Target("Target", rig.Root, 0f, 1.7f);
+        controller.gameObject.Add<MovementController>("movementDelayBase", 1f, "movementDurationBase", 2f);
 
         GameObject anchors = Make("Anchors", rig.Root);
         var origins = new List<TargetAnchor>();
@@ -223,10 +216,7 @@ public static class MatchScenes
         }
 
         GameObject mode = Make("Mode", rig.Root);
-        mode.Add<TargetSequenceScoreComponent>("minLinearPoints", 5f, "maxLinearPoints", 25f, "bullseyeBonusPoints", 10f, "referenceBallSpeed", 20f,
-            "referenceBallSpeedPoints", 10f, "bouncingShotPoints", 15f);
-        ComboMultiplierConfig combo = mode.Add<ComboMultiplierConfig>("entries", new[] { (1, 1f), (3, 2f), (6, 3f), (10, 4f) }
-            .Select(entry => Data<ComboMultiplierConfigEntry>("numberOfHits", entry.Item1, "multiplier", entry.Item2)).ToList());
+        ComboMultiplierConfig combo = Scoring(mode);
         foreach (var stage in new[] { ("Stage 1", 3, 1f, false, false, false), ("Stage 2", 3, 0.9f, true, true, false), ("Stage 3", 100, 0.9f, true, false, true) })
         {
             GameObject stageObject = Make(stage.Item1, mode.transform);
@@ -234,12 +224,34 @@ public static class MatchScenes
             stageObject.Add<TargetSequenceStage>("numberOfHitsToClear", stage.Item2, "playerPositionConfigs", rig.PlayerPositions, "playerPositionDistanceFactor", 1f,
                 "goalieActive", stage.Item5, "defendersActive", stage.Item6);
         }
-        return mode.Add<T>("title", title, "configIndex", configIndex, "target", controller, "targetAimAssist", aim.Add<TargetAimAssistController>(),
+        return mode.Add<T>("title", title, "configIndex", configIndex, "target", controller, "targetAimAssist", controller.transform.Find("Aim Assist").GetComponent<TargetAimAssistController>(),
             "targetRespawnTimeoutBase", 0.5f, "targetLifespanBase", 6f, "targetOriginTransforms", origins, "targetDestinationTransforms", destinations, "comboMultiplierConfig", combo);
     }
 
+    /// <summary>A target, hidden until a mode shows it: its face, its bullseye, its aim assist zone, and the crowd cheering its hits.</summary>
+    public static TargetController Target(string name, Transform parent, float x, float y)
+    {
+        GameObject target = Make(name, parent, x, y, 12.5f);
+        SphereCollider face = target.Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.5f);
+        Make("Bullseye", target.transform, 0f, 0f, -0.01f).Add<Renderer>();
+        Make("Aim Assist", target.transform).Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.9f).gameObject.Add<TargetAimAssistController>();
+        TargetController controller = target.Add<TargetController>("referenceCollider", face);
+        target.SetActive(false);
+        Make("Crowd", parent).Add<AudioTargetCoordinator>("targetController", controller, "cheeringClipName", "Cheering", "volumeClipGoal", 1f, "volumeClipFail", 0.6f);
+        return controller;
+    }
+
+    /// <summary>The points of a hit on a target mode, and its combo steps.</summary>
+    public static ComboMultiplierConfig Scoring(GameObject mode)
+    {
+        mode.Add<TargetSequenceScoreComponent>("minLinearPoints", 5f, "maxLinearPoints", 25f, "bullseyeBonusPoints", 10f, "referenceBallSpeed", 20f,
+            "referenceBallSpeedPoints", 10f, "bouncingShotPoints", 15f);
+        return mode.Add<ComboMultiplierConfig>("entries", new[] { (1, 1f), (3, 2f), (6, 3f), (10, 4f) }
+            .Select(entry => Data<ComboMultiplierConfigEntry>("numberOfHits", entry.Item1, "multiplier", entry.Item2)).ToList());
+    }
+
     // A 45 s countdown (frozen until gameplay begins), a 4 s combo window, 2 s more for a bullseye; the HUD with its pause button.
-    private static GameplayMode QuickSniper(Rig rig)
+    public static GameplayMode QuickSniper(Rig rig)
     {
         QuickSniperGameplayMode mode = TargetSequence<QuickSniperGameplayMode>(rig, "Quick Sniper", 0);
         mode.gameObject.Add<Timer>("timeoutInterval", 45f, "timeScale", 0f);
@@ -247,7 +259,7 @@ public static class MatchScenes
         GameObject hud = Make("HUD", rig.Ui);
         Button("PauseButton", hud.transform, hud, "PauseGame");
         QuickSniperUIController controller = hud.Add<QuickSniperUIController>("timerLabel", Label("Timer", hud.transform), "scoreLabel", Label("Score", hud.transform),
-            "highScoreLabel", Label("HighScore", hud.transform), "hudLabelController", Popup(hud.transform), "comboCounterController", ComboCounter(hud.transform));
+            "highScoreLabel", Label("HighScore", hud.transform), "hudLabelController", Popup<HudLabelController>(hud.transform), "comboCounterController", ComboCounter(hud.transform));
         Make("HUD Coordinator", rig.Ui).Add<QuickSniperUICoordinator>("gameplayMode", mode, "uiController", controller, "pauseMenuController", rig.PauseMenu);
         return mode;
     }
@@ -266,11 +278,11 @@ public static class MatchScenes
     }
 
     /// <summary>The "+N" label that pops up over a hit and fades out.</summary>
-    public static HudLabelController Popup(Transform parent)
+    public static T Popup<T>(Transform parent) where T : HudLabelController
     {
         GameObject popup = Make("Popup", parent);
         UILabel label = Label("Points", popup.transform);
-        return popup.Add<HudLabelController>("label", label, "movementTweener", Tweener(Sprite("Rise", label.transform), 0.8f),
+        return popup.Add<T>("label", label, "movementTweener", Tweener(Sprite("Rise", label.transform), 0.8f),
             "fadeTweener", Tweener(Sprite("Fade", label.transform), 0.3f, popup, "FadeTweenerFinished"), "transitionDuration", 0.8f);
     }
 

@@ -18,10 +18,9 @@ public static class Scenes
         {
             EngineHost.RegisterScene("Street" + quality, MatchScenes.BuildStreet);
         }
-        foreach (string playingScene in new[] { "Precision Sniper", "Shatter", "Ultimate Sniper" })
-        {
-            EngineHost.RegisterScene(playingScene, () => SceneKit.Label("Placeholder", null, playingScene));
-        }
+        EngineHost.RegisterScene("Precision Sniper", ModeScenes.BuildPrecisionSniper);
+        EngineHost.RegisterScene("Shatter", ModeScenes.BuildShatter);
+        EngineHost.RegisterScene("Ultimate Sniper", ModeScenes.BuildUltimateSniper);
     }
 
     // The first scene: the app controller outlives it and opens the main menu.
