@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -27,6 +28,27 @@ public abstract class EngineTest
     {
         Program.Start(DataFolder);
         EngineHost.Run(1f);
+    }
+
+    /// <summary>Boots, picks Quick Sniper in the main menu and its intro, and waits past the title card into gameplay.</summary>
+    protected void StartMatch()
+    {
+        Boot();
+        Play("press MainMenu QuickSniperButtonPressed", "press MainMenu QuickSniperButtonPressed", "press ModeIntro PlayButtonPressed", "wait 5");
+    }
+
+    /// <summary>A swipe from below the player up to where the object at path, raised by up metres, is on screen through the gameplay camera.</summary>
+    protected static void SwipeAt(string path, float up = 0f, float dy = 0f, float seconds = 0.2f)
+    {
+        Camera camera = Find("Gameplay").GetComponent<GameplayController>().GameplayCamera;
+        Vector3 point = camera.WorldToScreenPoint(Find(path).transform.position + Vector3.up * up);
+        Play(string.Format(CultureInfo.InvariantCulture, "swipe 240 100 {0} {1} {2}", point.x, point.y + dy, seconds));
+    }
+
+    /// <summary>What `show` prints of an actor: where it is on screen and the clips it plays ("" when it is not shown).</summary>
+    protected static string Actor(string name)
+    {
+        return Program.Show().Split('\n').Select(line => line.Trim()).FirstOrDefault(line => line.StartsWith(name + " ")) ?? "";
     }
 
     protected static void Play(params string[] commands)

@@ -1,0 +1,115 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 14-16 and 22: the Precision Sniper, Shatter and Ultimate Sniper matches, and the achievements that follow play.</summary>
+public class ModeJobTests : EngineTest
+{
+    private const string Miss = "swipe 240 100 420 700";
+
+    private void StartMode(string button)
+    {
+        Boot();
+        Play("press MainMenu " + button, "press MainMenu " + button, "press ModeIntro PlayButtonPressed", "wait 4.5");
+    }
+
+    private static readonly string[] ShatterTargets = { "Stage 1/Target 1.1", "Stage 1/Target 1.2", "Stage 2/Target 2.1", "Stage 2/Target 2.2",
+        "Stage 2/Target 2.3", "Stage 3/Target 3.1", "Stage 3/Target 3.2", "Stage 3/Target 3.3" };
+
+    // Hits the Shatter targets in order (again when a defender took the ball), waiting out each stage change.
+    private static void ClearShatter(string mode, int first)
+    {
+        for (int i = first; i < ShatterTargets.Length; i++)
+        {
+            for (int tries = 0; tries < 3 && Find(mode + "/" + ShatterTargets[i]).activeInHierarchy; tries++)
+            {
+                Hit(mode + "/" + ShatterTargets[i]);
+            }
+            if (i == 1 || i == 4)
+            {
+                Play("wait 1");
+            }
+        }
+    }
+
+    private static void Hit(string target, float seconds = 0.2f)
+    {
+        SwipeAt(target, 0f, 0f, seconds);
+        Play("wait 1.5");
+    }
+
+    [Fact]
+    public void PrecisionSniperGivesThrowsBackForHitsAndEndsWhenOutOfThrows()
+    {
+        StartMode("PrecisionSniperButtonPressed");
+        Assert.Equal("5", Text("Precision HUD/ThrowsLeft"));
+        Hit("Gameplay/Target");
+        Assert.Equal("6", Text("Precision HUD/ThrowsLeft"));
+        Hit("Gameplay/Target", 0.4f);
+        Assert.Equal("6", Text("Precision HUD/ThrowsLeft"));
+        Assert.Equal("00070", Text("Precision HUD/Score"));
+        Play(Miss, "wait 1.5");
+        Assert.Equal("5", Text("Precision HUD/ThrowsLeft"));
+        for (int i = 0; i < 5; i++)
+        {
+            Play(Miss, "wait 1.5");
+        }
+        Play("wait 1");
+        Assert.Equal("00070", Text("GameOver/Value"));
+        Assert.Equal(70, GameplayStatistics.MainStatistics.GetHighestScore(1));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ShatterClearsStagesOfFixedTargetsAgainstTheStopwatch()
+    {
+        StartMode("ShatterSniperButtonPressed");
+        Assert.Equal("00", Text("Shatter HUD/Stopwatch"));
+        Hit("Shatter Mode/" + ShatterTargets[0]);
+        Assert.False(Find("Shatter Mode/" + ShatterTargets[2]).activeInHierarchy);
+        ClearShatter("Shatter Mode", 1);
+        Assert.InRange(int.Parse(Text("Shatter HUD/Stopwatch")), 10, 20);
+        Play("wait 4");
+        Assert.Equal("Shatter", Text("GameOver/GameOverTitle"));
+        Assert.True(GameplayStatistics.MainStatistics.GetHighestScore(2) > 0);
+    }
+
+    [Fact]
+    public void UltimateSniperRunsEachModeInTurnUnderOneStopwatch()
+    {
+        StartMode("UltimateSniperButtonPressed");
+        Assert.NotNull(Find("HUD/Timer"));
+        Hit("Gameplay/Target");
+        Play("wait 48");
+        Assert.Equal("5", Text("Precision HUD/ThrowsLeft"));
+        Assert.Equal("050", Text("Ultimate HUD/TotalTime"));
+        for (int i = 0; i < 5; i++)
+        {
+            Play(Miss, "wait 1.5");
+        }
+        Play("wait 2");
+        Assert.Equal("00", Text("Shatter HUD/Stopwatch"));
+        ClearShatter("Shatter", 0);
+        Play("wait 6");
+        Assert.Equal("Ultimate Sniper", Text("GameOver/GameOverTitle"));
+        Assert.True(GameplayStatistics.MainStatistics.GetHighestScore(3) > GameplayStatistics.MainStatistics.GetHighestScore(0));
+    }
+
+    [Fact]
+    public void AchievementsFollowMatchesAndCustomizationUnlocks()
+    {
+        StartMode("QuickSniperButtonPressed");
+        Hit("Gameplay/Target");
+        Hit("Gameplay/Target");
+        Assert.Contains("achievement On a Roll: 20%", Program.Show());
+        Assert.Contains("achievement Underhand: 8%", Program.Show());
+        Play("wait 45");
+        Assert.Contains("achievement Regular: 10%", Program.Show());
+
+        GameplayOptions.SharedOptions.CoinsEarned = 200f;
+        Play("press GameOver MainMenuButtonPressed", "press MainMenu CustomizationButtonPressed", "press Customization NextItemButtonPressed",
+            "press Customization UnlockButtonPressed", "press Customization NextCategoryButtonPressed", "press Customization NextItemButtonPressed",
+            "press Customization UnlockButtonPressed");
+        Assert.True(Recorded("Achievement completed: Dressed Up"));
+        Assert.Contains("achievement Dressed Up: 100%", Program.Show());
+    }
+}
