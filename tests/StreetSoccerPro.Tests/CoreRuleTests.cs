@@ -64,6 +64,7 @@ public class CoreRuleTests : EngineTest
 
         SceneKit.Make("Left").Add<TargetAnchor>().Choose();
         Assert.Equal(new[] { "First Left" }, first.Heard);
+        Assert.Empty(second.Heard);
         Assert.Empty(removed.Heard);
 
         // The center outlives scene loads.
