@@ -508,7 +508,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour target, string methodName)
         {
-            invokes.RemoveAll(entry => entry.Target == target && (methodName == null || entry.MethodName == methodName));
+            invokes.RemoveAll(entry => entry.Target == target && entry.MethodName == methodName);
         }
 
         internal static bool IsInvoking(MonoBehaviour target, string methodName)

@@ -230,11 +230,6 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         // A name, or a path of names separated by '/', below this transform.
         public Transform Find(string name)
         {
@@ -283,11 +278,6 @@ namespace UnityEngine
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
         }
 
         public IEnumerator GetEnumerator()

@@ -18,8 +18,7 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch

@@ -196,11 +196,6 @@ namespace UnityEngine
             EngineHost.CancelInvoke(this, methodName);
         }
 
-        public void CancelInvoke()
-        {
-            EngineHost.CancelInvoke(this, null);
-        }
-
         public bool IsInvoking(string methodName)
         {
             return EngineHost.IsInvoking(this, methodName);
@@ -230,11 +225,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             EngineHost.StopCoroutines(this, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineHost.StopCoroutines(this, null);
         }
     }
 

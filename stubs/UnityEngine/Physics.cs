@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
         Impulse = 1
     }
 
@@ -201,7 +200,6 @@ namespace UnityEngine
         private bool m_IsKinematic;
         [SerializeField]
         private bool m_UseGravity = true;
-        private Vector3 force;
 
         public Vector3 velocity { get; set; }
 
@@ -221,17 +219,10 @@ namespace UnityEngine
 
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 
-        // The mass is 1: an impulse changes the velocity by itself, a force over the next step.
+        // The mass is 1: an impulse changes the velocity by itself.
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (mode == ForceMode.Impulse)
-            {
-                velocity += force;
-            }
-            else
-            {
-                this.force += force;
-            }
+            velocity += force;
         }
 
         /// <summary>Sweeps this body's sphere colliders; colliders touched at the start are hit at distance 0.</summary>
@@ -258,8 +249,7 @@ namespace UnityEngine
 
         internal void Integrate(float deltaTime)
         {
-            velocity += ((m_UseGravity ? Physics.gravity : Vector3.zero) + force) * deltaTime;
-            force = Vector3.zero;
+            velocity += (m_UseGravity ? Physics.gravity : Vector3.zero) * deltaTime;
             transform.position += velocity * deltaTime;
         }
 
