@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's cameras, renderers, materials, shaders, textures and particle systems.
 // Nothing is drawn: a camera projects points with a perspective projection and counts its renders;
-// the others hold their values. A particle system is alive for its duration after it plays.
+// the others hold their values. A particle system is alive for its duration after it plays; every
+// Play is recorded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -146,6 +147,7 @@ namespace UnityEngine
             foreach (ParticleSystem system in Systems(withChildren))
             {
                 system.startTime = Time.time;
+                EngineHost.Record("Play particles " + system.name);
             }
         }
 
