@@ -146,18 +146,19 @@ public static class Program
         {
             return "error: no active object named " + string.Join(" ", words, 1, words.Length - 2);
         }
-        words = new[] { words[0], string.Join(" ", words, 1, nameLength) }.Concat(words.Skip(1 + nameLength)).ToArray();
+        string method = words[1 + nameLength];
+        string argument = string.Join(" ", words.Skip(2 + nameLength));
         int errors = EngineHost.Errors.Count;
-        if (words.Length > 3)
+        if (argument.Length > 0)
         {
-            target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+            target.SendMessage(method, argument);
         }
         else
         {
-            target.SendMessage(words[2]);
+            target.SendMessage(method);
         }
         EngineHost.Step();
-        return EngineHost.Errors.Count > errors ? "error: " + EngineHost.Errors.Last() : (words[0] == "press" ? "pressed " : "sent ") + words[1] + "." + words[2];
+        return EngineHost.Errors.Count > errors ? "error: " + EngineHost.Errors.Last() : (words[0] == "press" ? "pressed " : "sent ") + target.name + "." + method;
     }
 
     /// <summary>The active object of that name, or a path below it ("Colors/01 Cell").</summary>
