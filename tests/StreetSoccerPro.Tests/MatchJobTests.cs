@@ -199,7 +199,7 @@ public class MatchJobTests : EngineTest
         Assert.Equal("Quick Sniper", Text("GameOver/GameOverTitle"));
         Assert.Equal(new[] { "SCORE", "00315" }, new[] { Text("GameOver/Heading"), Text("GameOver/Value") });
         Assert.True(Find("GameOver/NewHighscore").activeSelf);
-        Assert.True(Recorded("PlayGameServices.submitScore YOUR_LEADERBOARD_ID 315"));
+        Assert.True(Recorded("PlayGameServices.submitScore example-highscores 315"));
         GameplayStatistics statistics = GameplayStatistics.MainStatistics;
         Assert.Equal(new[] { 1, 315, 1, 1, 0 }, new[] { statistics.NumberOfMatchesPlayed, statistics.GetHighestScore(0),
             statistics.GetNumberOfMedalsEarned(GameplayPointChallengeConfig.MedalCategory.Bronze), statistics.GetNumberOfMedalsEarned(GameplayPointChallengeConfig.MedalCategory.Silver),
