@@ -210,6 +210,9 @@ public class MatchJobTests : EngineTest
         Play("wait 3");
         Assert.Equal(new[] { "COINS TOTAL", "30" }, new[] { Text("GameOver/Heading"), Text("GameOver/Value") });
 
+        // Under the presented banner the buttons are ignored.
+        Play("press GameOver RetryButtonPressed", "wait 1");
+        Assert.Equal("COINS TOTAL", Text("GameOver/Heading"));
         Play("press DismissButton OnClick", "wait 1", "press GameOver RetryButtonPressed", "wait 5");
         Assert.Equal("Quick Sniper", Scene);
         Assert.Equal("00315", Text("HUD/HighScore"));
