@@ -28,10 +28,13 @@ public static class MenuScenes
         GameObject button = Make(name, parent);
         UISprite background = Sprite("DescriptionBackground", button.transform);
         UISprite play = Sprite("Play", button.transform);
+        UILabel description = Label("Description", button.transform);
+        description.color = new Color(1f, 1f, 1f, 0f);
         Tweener(background, 0.25f);
+        Fader(description, 0.25f);
         Tweener(play, 0.25f);
         return button.Add<ModeButtonController>("titleLabel", Label("Title", button.transform),
-            "descriptionBackgroundSprite", background, "descriptionLabel", Label("Description", button.transform), "playSprite", play);
+            "descriptionBackgroundSprite", background, "descriptionLabel", description, "playSprite", play);
     }
 
     // The house-ad banner: slides in after a delay and cross-fades its ads; tapped through its UIActions.
@@ -40,8 +43,8 @@ public static class MenuScenes
         GameObject banner = Make("AdBanner");
         UITexture current = Texture("CurrentAd", banner.transform);
         UITexture previous = Texture("PreviousAd", banner.transform);
-        Tweener(current, 0.5f);
-        Tweener(previous, 0.5f);
+        Fader(current, 0.5f);
+        Fader(previous, 0.5f);
         Button("AdButton", banner.transform, banner, "AdBannerWasPressed");
         Button("DismissButton", banner.transform, banner, "DismissButtonWasPressed");
         return banner.Add<AdBannerUIController>("presentationDelay", 3f, "switchInterval", 5f,

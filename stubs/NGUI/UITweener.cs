@@ -1,7 +1,7 @@
-// Stand-in for NGUI's UITweener: while enabled, its Update moves a factor between 0 and 1 over
-// `duration` seconds of game time and hands it to the subclass's OnUpdate. At the end it disables
-// itself and sends `callWhenFinished` (with the tweener as argument, if the method takes one) to
-// `eventReceiver`.
+// Stand-in for NGUI's UITweener and its alpha tweener, TweenAlpha. While enabled, a tweener's Update
+// moves a factor between 0 and 1 over `duration` seconds of game time and hands it to the subclass's
+// OnUpdate. At the end it disables itself and sends `callWhenFinished` (with the tweener as argument,
+// if the method takes one) to `eventReceiver`.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -45,5 +45,20 @@ public abstract class UITweener : MonoBehaviour
         {
             eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
         }
+    }
+}
+
+// Sets the alpha of its widget's colour between `from` and `to`.
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        UIWidget widget = GetComponent<UIWidget>();
+        Color color = widget.color;
+        color.a = Mathf.Lerp(from, to, factor);
+        widget.color = color;
     }
 }

@@ -24,12 +24,13 @@ public class MenuJobTests : EngineTest
         Boot();
         Assert.Equal(new[] { "Quick Sniper", "Precision Sniper", "Shatter", "Ultimate Sniper" },
             new[] { "QuickSniperButton", "PrecisionSniperButton", "ShatterButton", "UltimateSniperButton" }.Select(button => Text(button + "/Title")));
-        Assert.Equal("Make every ball count", Text("PrecisionSniperButton/Description"));
+        Assert.DoesNotContain("Description:", Program.Show());
 
         Play("press MainMenu PrecisionSniperButtonPressed", "wait 0.5");
         Assert.Equal("MainMenu", Scene);
         Assert.Equal(1f, Find("PrecisionSniperButton/DescriptionBackground").GetComponent<UISprite>().fillAmount);
         Assert.Equal(0f, Find("QuickSniperButton/DescriptionBackground").GetComponent<UISprite>().fillAmount);
+        Assert.Equal(new[] { "Description: \"Make every ball count\"" }, Program.Show().Split('\n').Select(line => line.Trim()).Where(line => line.StartsWith("Description:")));
 
         Play("press MainMenu PrecisionSniperButtonPressed");
         Assert.Equal("ModeIntro", Scene);
@@ -86,7 +87,7 @@ public class MenuJobTests : EngineTest
         Assert.Equal("MainMenu", Scene);
 
         Play("wait 5");
-        Assert.Equal("Ad 2", Find("AdBanner/CurrentAd").GetComponent<UITexture>().mainTexture.name);
+        Assert.Contains("CurrentAd: texture Ad 2", Program.Show());
         Play("press AdButton OnClick");
         Assert.True(Recorded("OpenURL https://example.com/ads/2"));
 
