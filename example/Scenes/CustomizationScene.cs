@@ -5,7 +5,7 @@ using static SceneKit;
 /// <summary>
 /// The customization scene: the menu (category, item table, colour table, unlock button, coins) over a
 /// player whose renderers share the category materials, a camera that moves to each category's view and
-/// a preview camera that renders a copy of the player into a texture. Buttons: `press Customization
+/// a preview camera that renders a copy of the player into a texture, over the street. Buttons: `press Customization
 /// NextCategoryButtonPressed` (and the other *ButtonPressed); a colour swatch: `press Colors/01 Cell OnClick`.
 /// </summary>
 public static class CustomizationScene
@@ -42,6 +42,9 @@ public static class CustomizationScene
         preview.Add<CustomizationTextureRenderer>();
         Player("Preview Player", preview.transform, 3f);
         Make("PreviewImage", menu.transform).Add<UITexture>("m_MainTexture", texture);
+
+        // The street as the backdrop: there is no match difficulty here to name it.
+        Make("Environment").Add<ExplicitEnvironmentCoordinator>("sceneBaseName", "Street", "qualitySettings", MatchScenes.QualitySettings());
     }
 
     // Item names in a sliding row, the selected one outlined (the difficulty table's cell).

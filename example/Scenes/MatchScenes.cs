@@ -59,17 +59,18 @@ public static class MatchScenes
         return rig;
     }
 
+    // A throw lasts the ball's flight to the farthest target (1 s); the shooting clips last past it, then Idle plays.
     private static PlayerController Player(Transform root, Transform goalpost)
     {
         GameObject player = Make("Player", root);
         player.Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.4f, "m_Center", new Vector3(0f, 1f, 0f));
         player.Add<AudioSource>("m_Clip", EngineHost.Asset<AudioClip>("Kick"));
-        AnimationClip[] clips = Model(player.transform, "Idle", 0f, "Underhand Loading", 0.3f, "Underhand Shooting", 0.4f, "Sidearm Loading", 0.3f,
-            "Sidearm Shooting", 0.4f, "Dodge Left", 1.5f, "Dodge Right", 1.5f, "Hit", 1f, "Stand Up", 0.8f);
+        AnimationClip[] clips = Model(player.transform, "Idle", 0f, "Underhand Loading", 0.3f, "Underhand Shooting", 0.8f, "Sidearm Loading", 0.3f,
+            "Sidearm Shooting", 0.8f, "Dodge Left", 1.5f, "Dodge Right", 1.5f, "Hit", 1f, "Stand Up", 0.8f);
         player.Add<AnimationPlayer>("animations", new List<AnimationClip> { clips[0] });
         PlayerController controller = player.Add<PlayerController>("idleAnimationName", "Idle", "dodgeLeftAnimationName", "Dodge Left",
             "dodgeRightAnimationName", "Dodge Right", "hitAnimationName", "Hit", "standUpAnimationName", "Stand Up", "underhandAnimationName", "Underhand",
-            "sidearmAnimationName", "Sidearm", "throwDuration", 0.6f, "ballControllerPrefab", Ball(), "ballPlaceholder", Make("Hand", player.transform, 0.35f, 1f, 0.7f).transform);
+            "sidearmAnimationName", "Sidearm", "throwDuration", 1f, "ballControllerPrefab", Ball(), "ballPlaceholder", Make("Hand", player.transform, 0.35f, 1f, 0.7f).transform);
         player.Add<PlayerPositionController>("goalpostTransform", goalpost, "playerPositionDistanceFactor", F(1f));
         return controller;
     }
@@ -111,7 +112,8 @@ public static class MatchScenes
         input.Add<ThrowAimingIndicator>("inputControllers", shots, "aimingIndicatorPrefab", marker);
     }
 
-    // Stands beside the target's side of the goal and dives toward it; its body blocks the ball.
+    // Stands before the target's near side (the ball leaves the right hand, so the sides differ) and dives toward it; its
+    // body blocks a ball aimed at that side, not one at the target's centre.
     private static GoalieController Goalie(Transform root)
     {
         GameObject goalie = Make("Goalie", root, 0f, 0f, 12f);
@@ -126,13 +128,14 @@ public static class MatchScenes
             "minSaveDuration", F(0.5f), "maxSaveDuration", F(1f), "lowerSavingAnimationName", "Save Low", "middleSavingAnimationName", "Save Middle",
             "upperSavingAnimationName", "Save High", "savingSide", "_L");
         goalie.SetActive(false);
-        goalie.Add<GoaliePositionController>("configs", new[] { (Anchor.Left, -1.1f, "_L"), (Anchor.Center, 1f, "_L"), (Anchor.Right, 1.1f, "_R") }
+        goalie.Add<GoaliePositionController>("configs", new[] { (Anchor.Left, -1.4f, "_L"), (Anchor.Center, 0.6f, "_L"), (Anchor.Right, 1.55f, "_R") }
             .Select(config => Data<GoaliePositionConfig>("horizontalAnchor", config.Item1, "goalieSavingSide", config.Item3,
                 "goaliePosition", Make("Goalie " + config.Item1, root, config.Item2, 0f, 12f).transform)).ToList());
         return controller;
     }
 
-    // Sorties from the front right toward the player, body-checks him, then runs off to the exit zone.
+    // Sorties from the front right toward the player, body-checks him, then runs off to the exit zone; the next sortie
+    // comes only once a whole one is over (every 8 s on Easy, 6.4 s on Hard).
     private static DefenderCoordinator Defender(Transform root)
     {
         GameObject defender = Make("Defender", root, 2.5f, 0f, 8f);
@@ -151,7 +154,7 @@ public static class MatchScenes
             "attackCollider", attack.Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.6f), "hitAnimationName", "Hit", "ballCollisionSpeedThreshold", 5f,
             "exitTransform", exit.transform);
         defender.SetActive(false);
-        return Make("Defender Start", root, 2.5f, 0f, 8f).Add<DefenderCoordinator>("defender", controller, "initialDelay", F(3f), "sortieInterval", F(10f));
+        return Make("Defender Start", root, 2.5f, 0f, 8f).Add<DefenderCoordinator>("defender", controller, "initialDelay", F(3f), "sortieInterval", F(16f));
     }
 
     // The title card, the fade-in, the pause menu, the game over screen with its banner, and the environment loader.
@@ -163,9 +166,7 @@ public static class MatchScenes
             card.Add<ModePresentationUIController>("modeTitleLabel", Label("ModeTitle", card.transform), "modeDescriptionLabel", Label("ModeDescription", card.transform)));
 
         GameObject environment = Make("Environment");
-        var levels = new[] { EnvironmentQualityController.Level.Low, EnvironmentQualityController.Level.Medium, EnvironmentQualityController.Level.High };
-        EnvironmentCoordinator loader = environment.Add<EnvironmentCoordinator>("qualitySettings", QualitySuffixes.Select((suffix, index) =>
-            Data<EnvironmentQualitySetting>("level", levels[index], "sceneSuffix", suffix, "qualitySettingsIndex", index)).ToList());
+        EnvironmentCoordinator loader = environment.Add<EnvironmentCoordinator>("qualitySettings", QualitySettings());
         environment.Add<QualitySettingsController>("shaderManager", environment.Add<ShaderManager>("shaders", new[] { EngineHost.Asset<Shader>("Street Diffuse"), EngineHost.Asset<Shader>("Street Unlit") }));
 
         GameObject fade = Make("Fade", rig.Ui);
@@ -284,6 +285,14 @@ public static class MatchScenes
         UILabel label = Label("Points", popup.transform);
         return popup.Add<T>("label", label, "movementTweener", Tweener(Sprite("Rise", label.transform), 0.8f),
             "fadeTweener", Tweener(Sprite("Fade", label.transform), 0.3f, popup, "FadeTweenerFinished"), "transitionDuration", 0.8f);
+    }
+
+    /// <summary>Which environment scene (by quality suffix) and quality settings each quality level loads.</summary>
+    public static List<EnvironmentQualitySetting> QualitySettings()
+    {
+        var levels = new[] { EnvironmentQualityController.Level.Low, EnvironmentQualityController.Level.Medium, EnvironmentQualityController.Level.High };
+        return QualitySuffixes.Select((suffix, index) =>
+            Data<EnvironmentQualitySetting>("level", levels[index], "sceneSuffix", suffix, "qualitySettingsIndex", index)).ToList();
     }
 
     /// <summary>The street, loaded additively under each quality suffix: two points of view for the rig.</summary>

@@ -37,11 +37,11 @@ public abstract class EngineTest
         Play("press MainMenu QuickSniperButtonPressed", "press MainMenu QuickSniperButtonPressed", "press ModeIntro PlayButtonPressed", "wait 5");
     }
 
-    /// <summary>A swipe from below the player up to where the object at path, raised by up metres, is on screen through the gameplay camera.</summary>
-    protected static void SwipeAt(string path, float up = 0f, float dy = 0f, float seconds = 0.2f)
+    /// <summary>A swipe from below the player up to where the object at path, moved up and right by metres, is on screen through the gameplay camera.</summary>
+    protected static void SwipeAt(string path, float up = 0f, float dy = 0f, float seconds = 0.2f, float right = 0f)
     {
         Camera camera = Find("Gameplay").GetComponent<GameplayController>().GameplayCamera;
-        Vector3 point = camera.WorldToScreenPoint(Find(path).transform.position + Vector3.up * up);
+        Vector3 point = camera.WorldToScreenPoint(Find(path).transform.position + Vector3.up * up + Vector3.right * right);
         Play(string.Format(CultureInfo.InvariantCulture, "swipe 240 100 {0} {1} {2}", point.x, point.y + dy, seconds));
     }
 

@@ -87,6 +87,8 @@ public class MatchJobTests : EngineTest
 
         Play("wait 0.4");
         Assert.True(Vector3.Distance(released, thrown.transform.position) > 5f);
+        Assert.Null(Find("Gameplay/Player/Hand/Ball(Clone)"));
+        Play("wait 0.4");
         Assert.NotNull(Find("Gameplay/Player/Hand/Ball(Clone)"));
         Play("wait 3");
         Assert.True(thrown == null);
@@ -147,17 +149,25 @@ public class MatchJobTests : EngineTest
     }
 
     [Fact]
-    public void TheGoalieStandsOnTheTargetsSideDivesAfterTheThrowAndBlocksTheBall()
+    public void TheGoalieCoversTheTargetsNearSideDivesAfterTheThrowAndBlocksTheBall()
     {
         StartMatch();
         Hits(4);
         Assert.Equal(Find("Gameplay/Goalie Right").transform.position, Find("Gameplay/Goalie").transform.position);
 
-        SwipeAt("Gameplay/Goalie", 1f);
+        // A throw at the side of the target he covers bounces off him and scores nothing.
+        string score = Text("HUD/Score");
+        SwipeAt("Gameplay/Target", 0f, 0f, 0.4f, -0.3f);
         Play("wait 0.4");
         Assert.Matches("playing Save (Low|Middle|High)_R_intro", Actor("Goalie"));
         Play("wait 0.6");
         Assert.Contains(Balls, ball => ball.GetComponent<Rigidbody>().velocity.z < 0f);
+        Play("wait 0.5");
+        Assert.Equal(score, Text("HUD/Score"));
+
+        // One at its centre gets past him.
+        Hits(1);
+        Assert.NotEqual(score, Text("HUD/Score"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -173,16 +183,24 @@ public class MatchJobTests : EngineTest
         Play("wait 1");
         Assert.Equal("", Actor("Defender"));
 
-        // The next sortie body-checks the player, who cannot throw while he is down.
-        Play("wait 5.2");
+        // The next sortie waits out its delay, runs in and body-checks the player, who cannot throw while he is down.
+        Play("wait 5.8");
+        Assert.Contains("playing Idle", Actor("Defender"));
+        Play("wait 1.2");
+        Assert.Contains("playing Running", Actor("Defender"));
+        Play("wait 1.2");
         Assert.Contains("playing Attack", Actor("Defender"));
         Assert.Contains("playing Hit", Actor("Player"));
         int kicks = Count("Play Kick");
         SwipeAt("Gameplay/Target");
         Assert.Equal(kicks, Count("Play Kick"));
 
-        // The one after: a swipe to the defender's side dodges him, and he runs off.
-        Play("wait 2.3", "swipe 100 300 400 300");
+        // The one after, the same way: a swipe to the defender's side dodges him, and he runs off.
+        Play("wait 5.4");
+        Assert.Contains("playing Idle", Actor("Defender"));
+        Play("wait 1.2");
+        Assert.Contains("playing Running", Actor("Defender"));
+        Play("swipe 100 300 400 300");
         Assert.Contains("playing Dodge Right", Actor("Player"));
         Play("wait 1");
         Assert.DoesNotContain("playing Hit", Actor("Player"));

@@ -44,18 +44,24 @@ public class ModeJobTests : EngineTest
         Assert.Equal("5", Text("Precision HUD/ThrowsLeft"));
         Hit("Gameplay/Target");
         Assert.Equal("6", Text("Precision HUD/ThrowsLeft"));
+        Assert.Equal("+44", Text("Precision HUD/Popup/Points"));
         Hit("Gameplay/Target", 0.4f);
         Assert.Equal("6", Text("Precision HUD/ThrowsLeft"));
-        Assert.Equal("00070", Text("Precision HUD/Score"));
-        Play(Miss, "wait 1.5");
-        Assert.Equal("5", Text("Precision HUD/ThrowsLeft"));
+        Assert.Equal("x2", Text("Precision HUD/ComboCounter/Combo"));
+        Assert.Equal("+52", Text("Precision HUD/Popup/Points"));
         for (int i = 0; i < 5; i++)
         {
             Play(Miss, "wait 1.5");
         }
-        Play("wait 1");
-        Assert.Equal("00070", Text("GameOver/Value"));
-        Assert.Equal(70, GameplayStatistics.MainStatistics.GetHighestScore(1));
+        Assert.Equal("1", Text("Precision HUD/ThrowsLeft"));
+
+        // A bullseye with the last throw gives two back, and the match goes on.
+        Hit("Gameplay/Target");
+        Assert.Equal("2", Text("Precision HUD/ThrowsLeft"));
+        Assert.Null(Find("GameOver"));
+        Play(Miss, "wait 1.5", Miss, "wait 2.5");
+        Assert.Equal("00140", Text("GameOver/Value"));
+        Assert.Equal(140, GameplayStatistics.MainStatistics.GetHighestScore(1));
         Assert.Empty(EngineHost.Errors);
     }
 

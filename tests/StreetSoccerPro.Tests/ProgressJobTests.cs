@@ -10,6 +10,7 @@ public class ProgressJobTests : EngineTest
         Boot();
         GameplayOptions.SharedOptions.CoinsEarned = 150f;
         Play("press MainMenu CustomizationButtonPressed", "wait 1");
+        Assert.Equal(new[] { "Customization", "Street_Low" }, EngineHost.LoadedScenes);
         Assert.Equal("Shirt", Text("Customization/Category"));
         Camera preview = Find("Preview").GetComponent<Camera>();
         int renders = preview.RenderCount;
