@@ -15,7 +15,6 @@ public class UILabel : UIWidget
     public enum Effect
     {
         None,
-        Shadow,
         Outline
     }
 

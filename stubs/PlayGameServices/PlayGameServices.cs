@@ -1,7 +1,6 @@
 // Stand-in for the Play Game Services plug-in (sign-in and leaderboards). Nothing is sent:
-// sign-in succeeds at once (or fails, when AuthenticationFails is set), scores are kept in memory.
+// sign-in succeeds at once (or fails, when AuthenticationFails is set), submitted scores are recorded.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayGameServices
@@ -10,9 +9,6 @@ public class PlayGameServices
 
     /// <summary>For tests: authenticate fails instead of succeeding.</summary>
     public static bool AuthenticationFails;
-
-    /// <summary>The best score submitted per leaderboard id.</summary>
-    public static readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
 
     public static void enableDebugLog(bool shouldEnable)
     {
@@ -38,12 +34,7 @@ public class PlayGameServices
 
     public static void submitScore(string leaderboardId, long score)
     {
-        long best;
-        if (!BestScores.TryGetValue(leaderboardId, out best) || score > best)
-        {
-            BestScores[leaderboardId] = score;
-        }
-        EngineHost.Record("PlayGameServices.submitScore " + leaderboardId + " " + score + " (best " + BestScores[leaderboardId] + ")");
+        EngineHost.Record("PlayGameServices.submitScore " + leaderboardId + " " + score);
     }
 
     public static void showLeaderboards()
@@ -55,7 +46,6 @@ public class PlayGameServices
     {
         signedIn = false;
         AuthenticationFails = false;
-        BestScores.Clear();
         GPGManager.Reset();
     }
 }

@@ -32,14 +32,10 @@ namespace UnityEngine
             EngineHost.Record("Android " + javaName + "." + methodName + Arguments(args));
         }
 
-        // A static object field reads as a new object standing for it; any other type as its default.
+        // A static field (only object fields are read) reads as a new object standing for it.
         public FieldType GetStatic<FieldType>(string fieldName)
         {
-            if (typeof(FieldType) == typeof(AndroidJavaObject))
-            {
-                return (FieldType)(object)new AndroidJavaObject(true, javaName + "." + fieldName);
-            }
-            return default(FieldType);
+            return (FieldType)(object)new AndroidJavaObject(true, javaName + "." + fieldName);
         }
 
         public void Dispose()

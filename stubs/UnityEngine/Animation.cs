@@ -8,8 +8,7 @@ namespace UnityEngine
 {
     public enum AnimationBlendMode
     {
-        Blend = 0,
-        Additive = 1
+        Blend = 0
     }
 
     public enum WrapMode

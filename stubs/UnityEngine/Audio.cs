@@ -14,13 +14,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField]
-        private AudioClip m_Clip;
+        private AudioClip m_Clip = null;
         [SerializeField]
         private float m_Volume = 1f;
         private float remaining;
         private bool paused;
 
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = value; } }
         public bool isPlaying { get { return remaining > 0f && !paused; } }
 

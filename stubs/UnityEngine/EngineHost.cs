@@ -370,7 +370,7 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("Nothing on " + gameObject.name + " or its parents took the message " + methodName);
             }
         }
 
@@ -535,7 +535,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("No coroutine started: " + owner.name + " is not active");
                 return null;
             }
             var coroutine = new Coroutine(owner, methodName, routine);
@@ -642,7 +642,7 @@ namespace UnityEngine
         {
             if (name == null || !sceneBuilders.ContainsKey(name))
             {
-                Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("No scene named '" + name + "' is registered with the host; nothing loaded");
                 return null;
             }
             var load = new PendingLoad { Name = name, Additive = additive, Operation = new AsyncOperation() };

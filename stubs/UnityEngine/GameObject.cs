@@ -16,10 +16,6 @@ namespace UnityEngine
         // A prefab template: outside every scene, it never runs.
         internal bool isAsset;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -132,7 +128,7 @@ namespace UnityEngine
         {
             if (!EngineHost.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
             {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("Nothing on " + name + " took the message " + methodName);
             }
         }
     }
@@ -185,8 +181,6 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); }
         }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         // Keeps the world position, rotation and scale, as the engine does.
         public Transform parent

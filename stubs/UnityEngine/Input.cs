@@ -23,7 +23,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -116,7 +115,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { values[key] = JsonSerializer.SerializeToElement(value); }
-        public static void SetFloat(string key, float value) { values[key] = JsonSerializer.SerializeToElement((double)value); }
         public static void SetString(string key, string value) { values[key] = JsonSerializer.SerializeToElement(value); }
 
         public static int GetInt(string key, int defaultValue)
@@ -131,12 +129,6 @@ namespace UnityEngine
             return GetInt(key, 0);
         }
 
-        public static float GetFloat(string key, float defaultValue)
-        {
-            JsonElement value;
-            return values.TryGetValue(key, out value) && value.ValueKind == JsonValueKind.Number ? (float)value.GetDouble() : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             JsonElement value;
@@ -147,10 +139,6 @@ namespace UnityEngine
         {
             return GetString(key, "");
         }
-
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
 
         public static void Save()
         {

@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+            return HashCode.Combine(x, y, z);
         }
 
         public override string ToString()

@@ -103,7 +103,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(false); }
         public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }

@@ -77,10 +77,9 @@ namespace UnityEngine
         [SerializeField]
         private float m_Radius = 0.5f;
         [SerializeField]
-        private Vector3 m_Center;
+        private Vector3 m_Center = Vector3.zero;
 
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 
         internal Vector3 WorldCenter { get { return transform.TransformPoint(m_Center); } }
 
@@ -131,10 +130,7 @@ namespace UnityEngine
         [SerializeField]
         private Vector3 m_Size = Vector3.one;
         [SerializeField]
-        private Vector3 m_Center;
-
-        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        private Vector3 m_Center = Vector3.zero;
 
         // Half extents in world units along the box's own axes.
         private float[] HalfExtents(float inflate)

@@ -15,9 +15,6 @@ namespace UnityEngine
         [SerializeField]
         private RenderTexture m_TargetTexture;
 
-        /// <summary>The vertical field of view in degrees.</summary>
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
 
         /// <summary>How many times Render was called (for the host: nothing is drawn).</summary>

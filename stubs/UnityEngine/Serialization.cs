@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             if (original == null)
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate was given null: nothing to copy");
             }
             GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
             var copies = new Dictionary<Object, Object>();
@@ -335,7 +335,7 @@ namespace UnityEngine
                 {
                     throw new InvalidDataException("No object at " + path + " in prefab " + root.name);
                 }
-                return type == typeof(GameObject) ? (object)found.gameObject : found.GetComponent(type);
+                return type == typeof(GameObject) ? (object)found.gameObject : found.gameObject.GetComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
