@@ -165,14 +165,19 @@ public class GameplayMode : MonoBehaviour {
 		// The score is floored before comparing, so 99.9 counts as 99.
 		var score = Mathf.FloorToInt(ScoreController.Total);
 		
-		// Check if this was a highscore.
-		var highscore = GameplayStatistics.MainStatistics.GetHighestScore(gameplayOptions.SelectedModeIndex);
-		
-		// A tie with the stored score is not a new highscore.
-		NewHighscore = score > highscore;
-		
-		// Update highscore statistics.
-		GameplayStatistics.MainStatistics.SetHighestScore(gameplayOptions.SelectedModeIndex, score);
+		// Only the mode that ends the match keeps its highscore; a submode's end only stops its play.
+		if (GameplayController.GameplayMode == this) {
+			
+			// Check if this was a highscore.
+			var highscore = GameplayStatistics.MainStatistics.GetHighestScore(gameplayOptions.SelectedModeIndex);
+			
+			// A tie with the stored score is not a new highscore.
+			NewHighscore = score > highscore;
+			
+			// Update highscore statistics.
+			GameplayStatistics.MainStatistics.SetHighestScore(gameplayOptions.SelectedModeIndex, score);
+			
+		}
 		
 		this.NotifyEvent<GameplayMode>(GameplayEnded, this);
 		

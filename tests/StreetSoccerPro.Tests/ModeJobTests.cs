@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -97,7 +98,9 @@ public class ModeJobTests : EngineTest
         ClearShatter("Shatter", 0);
         Play("wait 6");
         Assert.Equal("Ultimate Sniper", Text("GameOver/GameOverTitle"));
-        Assert.True(GameplayStatistics.MainStatistics.GetHighestScore(3) > GameplayStatistics.MainStatistics.GetHighestScore(0));
+        Assert.True(Find("GameOver/NewHighscore").activeSelf);
+        int score = GameplayStatistics.MainStatistics.GetHighestScore(3);
+        Assert.Equal(new[] { "PlayGameServices.submitScore example-highscores " + score }, EngineHost.Records.Where(record => record.Contains("submitScore")));
     }
 
     [Fact]
