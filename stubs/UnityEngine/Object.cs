@@ -215,7 +215,7 @@ namespace UnityEngine
             object routine = EngineHost.Call(this, methodName, value, true);
             if (!(routine is IEnumerator))
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + GetType().Name);
+                Debug.LogError("No coroutine started: " + GetType().Name + " has no method " + methodName + " that returns an IEnumerator");
                 return null;
             }
             return EngineHost.StartCoroutine(this, methodName, (IEnumerator)routine);
