@@ -229,12 +229,11 @@ public static class MatchScenes
             "targetRespawnTimeoutBase", 0.5f, "targetLifespanBase", 6f, "targetOriginTransforms", origins, "targetDestinationTransforms", destinations, "comboMultiplierConfig", combo);
     }
 
-    /// <summary>A target, hidden until a mode shows it: its face, its bullseye, its aim assist zone, and the crowd cheering its hits.</summary>
+    /// <summary>A target, hidden until a mode shows it: its face, its aim assist zone, and the crowd cheering its hits.</summary>
     public static TargetController Target(string name, Transform parent, float x, float y)
     {
         GameObject target = Make(name, parent, x, y, 12.5f);
         SphereCollider face = target.Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.5f);
-        Make("Bullseye", target.transform, 0f, 0f, -0.01f).Add<Renderer>();
         Make("Aim Assist", target.transform).Add<SphereCollider>("m_IsTrigger", true, "m_Radius", 0.9f).gameObject.Add<TargetAimAssistController>();
         TargetController controller = target.Add<TargetController>("referenceCollider", face);
         target.SetActive(false);

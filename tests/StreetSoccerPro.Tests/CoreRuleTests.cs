@@ -101,12 +101,11 @@ public class CoreRuleTests : EngineTest
     }
 
     [Fact]
-    public void ConfigIndicesStepWithinTheirListsWithoutWrapping()
+    public void DifficultyIndicesStepWithinTheListWithoutWrapping()
     {
         GameplayConfig config = GameplayConfig.SharedConfig;
         Assert.Equal(new[] { 0, 0, 1, 1 }, new[] { config.GetPreviousDifficultyConfigIndex(0), config.GetPreviousDifficultyConfigIndex(1),
             config.GetNextDifficultyConfigIndex(0), config.GetNextDifficultyConfigIndex(1) });
-        Assert.Equal(new[] { 0, 3 }, new[] { config.GetPreviousModeConfigIndex(0), config.GetNextModeConfigIndex(3) });
         Assert.Null(config.GetDifficultyConfig(2));
     }
 

@@ -310,6 +310,17 @@ public class MatchJobTests : EngineTest
         Assert.Contains("playing Underhand Shooting", Actor("Player"));
         Play("wait 1.5");
         Assert.Null(GameObject.Find("Aiming Marker(Clone)"));
+
+        // The effect pack's camera script, in no scene: it orbits its centre at 30 degrees a second, keeping its radius, until switched off.
+        GameObject orbiting = SceneKit.Make("Orbit Camera", null, 0f, 2f, -5f);
+        orbiting.Add<CFX_Demo_RotateCamera>().rotationCenter = SceneKit.Make("Orbit Centre").transform;
+        Play("wait 1");
+        Vector3 orbited = orbiting.transform.position;
+        Assert.Equal(new[] { -2.5f, 2f, -4.33f }, new[] { orbited.x, orbited.y, orbited.z }.Select(value => (float)System.Math.Round(value, 2)));
+        CFX_Demo_RotateCamera.rotating = false;
+        Play("wait 1");
+        CFX_Demo_RotateCamera.rotating = true;
+        Assert.Equal(orbited, orbiting.transform.position);
         Assert.Empty(EngineHost.Errors);
     }
 }

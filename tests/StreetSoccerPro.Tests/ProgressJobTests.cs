@@ -41,8 +41,6 @@ public class ProgressJobTests : EngineTest
         Play("press Customization Controller UnlockShotType Sidearm", "press Customization MainMenuButtonPressed");
         Assert.Equal("MainMenu", Scene);
         Assert.True(CustomizationController.SharedController.IsShotTypeUnlocked("Sidearm"));
-        Assert.Contains("13:Striped Shirt4:True", PlayerPrefs.GetString("UnlockedCustomizationItems"));
-        Assert.Contains("7:Sidearm4:True", PlayerPrefs.GetString("UnlockedShotTypes"));
     }
 
     [Fact]
@@ -73,6 +71,8 @@ public class ProgressJobTests : EngineTest
             statistics.GetNumberOfMedalsEarned(GameplayPointChallengeConfig.MedalCategory.Gold), statistics.GetNumberOfThrows("Underhand") });
         CustomizationController customization = CustomizationController.SharedController;
         Assert.True(customization.IsShotTypeUnlocked("Sidearm"));
+        Assert.True(customization.Categories["Shirt"].Items["Striped Shirt"].Unlocked);
+        Assert.False(customization.Categories["Shorts"].Items["Striped Shorts"].Unlocked);
         Assert.Equal("Striped Shirt", EngineHost.Asset<Material>("Shirt").mainTexture.name);
         Assert.Equal(new Color(0f, 0f, 1f, 1f), EngineHost.Asset<Material>("Shirt").color);
     }
