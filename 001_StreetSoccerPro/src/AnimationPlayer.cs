@@ -38,6 +38,8 @@ public class AnimationPlayer : MonoBehaviour
 	}
 
 	private void BeginPlayingAnimations() {
+		// A restart drops the pending next clip of the running chain.
+		CancelInvoke("PlayNextAnimation");
 		animationIndex = 0;
 		PlayCurrentAnimation();
 	}

@@ -185,8 +185,12 @@ public class CustomizationMenuUICoordinator : MonoBehaviour
 	{
 		CustomizationItem currentItem = CurrentItem;
 		
-		// Assumes a current item exists; an empty category makes CurrentItem null and this line
-		// throws.
+		// An empty category, or a selected item missing from it, leaves no current item.
+		if (currentItem == null)
+		{
+			return;
+		}
+		
 		UIController.LockedButton.gameObject.SetActive(!currentItem.Unlocked);
 		UIController.LockedCostLabel.gameObject.SetActive(!currentItem.Unlocked);
 		
@@ -397,6 +401,7 @@ public class CustomizationMenuUICoordinator : MonoBehaviour
 		UIController.CommitPreviousItemSelection -= UIControllerCommitPreviousItemSelection;
 		UIController.CommitNextItemSelection -= UIControllerCommitNextItemSelection;
 		UIController.CommitItemUnlock -= UIControllerCommitItemUnlock;
+		UIController.CommitMainMenuSelection -= UIControllerCommitMainMenuSelection;
 		// This method runs from OnDestroy, so the handlers must be removed here to avoid calls on
 		// a destroyed object.
 		UIController.ColorTableController.SelectedIndexChanged -= UIControllerColorTableSelectedIndexChanged;

@@ -230,9 +230,8 @@ public class GoalieController : MonoBehaviour
 	#endregion // Properties
 
 	/// <summary>
-	/// A faster speed shortens the reaction delays by the inverse factor. For example, value 2
-	/// halves the delays. The save durations are scaled by the factor itself, so they double. Zero
-	/// gives an infinite delay factor.
+	/// A faster speed shortens the reaction delays and the save durations by the inverse factor.
+	/// For example, value 2 halves them. Zero gives an infinite delay factor.
 	/// </summary>
 	public void SetSpeedFactor(string key, float value)
 	{
@@ -240,8 +239,8 @@ public class GoalieController : MonoBehaviour
 
 		MinReactionDelay.SetFactor(key, delayFactor);
 		MaxReactionDelay.SetFactor(key, delayFactor);
-		MinSaveDuration.SetFactor(key, value);
-		MaxSaveDuration.SetFactor(key, value);
+		MinSaveDuration.SetFactor(key, delayFactor);
+		MaxSaveDuration.SetFactor(key, delayFactor);
 		
 		transitionAnimationSpeed.SetFactor(key, delayFactor);
 	}

@@ -82,9 +82,10 @@ public class InGameCameraController : MonoBehaviour
 	
 	public void PlayerPerformedThrow (object sender, PlayerEventArgs args)
 	{
-		// Drops a pending idle listener from an earlier throw so it cannot fire in the middle of
-		// the new zoom.
+		// Drops a pending idle listener or idle delay from an earlier throw so it cannot fire in
+		// the middle of the new zoom.
 		EndListeningToIdleMovementEvents();
+		CancelInvoke("EndMovement");
 		BeginZoomingMovement();
 	}
 	

@@ -80,8 +80,12 @@ public class NaturalSortComparer<T> : IDisposable, IComparer<string>
 			{ // 「文字」と「数値」が順に見ていって、最初に差があったところで比較します。
 
 				returnVal = PartCompare(x1[i], y1[i]);
-				// Descending order negates every result.
-				return this.isAscending ? returnVal : -returnVal;
+				// Parts of equal value ("01" and "1") go on to the next part. Descending order
+				// negates every result.
+				if (returnVal != 0)
+				{
+					return this.isAscending ? returnVal : -returnVal;
+				}
 			}
 		}
 

@@ -454,7 +454,7 @@ public class PlayerController : MonoBehaviour
     {
         Vector3 localPosition = transform.InverseTransformPoint(position);
         bool isRight = (localPosition.x > 0);
-        return (isRight ? IsDodgingRight : IsDodgingLeft);
+        return (isRight ? IsDodgingLeft : IsDodgingRight);
     }
     
     public void AnimationFinished(string animationClipName)

@@ -140,6 +140,15 @@ public class SequentialGameplayMode : GameplayMode {
 			return;
 			
 		}
+		
+		// A failed submode ends the whole sequence as a failure.
+		if (!success) {
+			
+			CommitGameplayCompletion(false);
+			
+			return;
+			
+		}
 
 		// Setup the next submode after a delay.
 		CancelInvoke("SetupNextSubmode");
@@ -150,6 +159,18 @@ public class SequentialGameplayMode : GameplayMode {
 	public override void EndGameplay() {
 
 		Timer.TimeScale = 0f;
+		
+		// Drop a pending switch, and stop the running submode without committing its completion.
+		CancelInvoke("SetupNextSubmode");
+		
+		var submode = CurrentSubmodeEnumerator.Current;
+		
+		if (submode != null) {
+			
+			submode.GameplayCompletionCommitted -= CurrentSubmodeGameplayCompletionCommitted;
+			submode.EndGameplay();
+			
+		}
 
 		base.EndGameplay();
 		

@@ -202,6 +202,9 @@ public class ShatterGameplayMode : GameplayMode
 	{
 		this.EndListeningToPlayerEvents();
 
+		// A pending stage change must not run after the end.
+		this.CancelInvoke("SetupNextStage");
+
 		// Rewound here too, so a later BeginGameplay starts again from the first stage.
 		this.CurrentStageEnumerator.Reset();
 

@@ -107,14 +107,14 @@ public class MatchJobTests : EngineTest
     {
         StartMatch();
         Hits(1);
-        Assert.Equal("00044", Text("HUD/Score"));
+        Assert.Equal("00043", Text("HUD/Score"));
         Assert.Equal("+44", Text("HUD/Popup/Points"));
         Assert.True(Recorded("PlayOneShot Cheering"));
 
         Hits(1);
         Assert.Equal("x2", Text("HUD/ComboCounter/Combo"));
-        Assert.Equal("+88", Text("HUD/Popup/Points"));
-        Assert.Equal("00132", Text("HUD/Score"));
+        Assert.Equal("+87", Text("HUD/Popup/Points"));
+        Assert.Equal("00130", Text("HUD/Score"));
         GameplayStatistics statistics = GameplayStatistics.MainStatistics;
         Assert.Equal(new[] { 2, 2, 2 }, new[] { statistics.LongestTargetStreak, statistics.LongestBullseyeStreak, statistics.GetNumberOfThrows("Underhand") });
         Assert.Empty(EngineHost.Errors);
@@ -172,6 +172,19 @@ public class MatchJobTests : EngineTest
     }
 
     [Fact]
+    public void OnHardTheGoalieIsFasterAndHoldsHisSaveShorter()
+    {
+        Boot();
+        GameplayOptions.SharedOptions.CoinsEarned = 100f;
+        Play("press MainMenu QuickSniperButtonPressed", "press MainMenu QuickSniperButtonPressed", "press ModeIntro NextDifficultyButtonPressed",
+            "press ModeIntro PlayButtonPressed", "press ModeIntro PlayButtonPressed", "wait 5");
+        Hits(4);
+        SwipeAt("Gameplay/Target");
+        Play("wait 1.7");
+        Assert.Contains("playing Idle", Actor("Goalie"));
+    }
+
+    [Fact]
     public void ADefenderIsKnockedOutByABallBodyChecksThePlayerAndIsDodged()
     {
         StartMatch();
@@ -195,13 +208,13 @@ public class MatchJobTests : EngineTest
         SwipeAt("Gameplay/Target");
         Assert.Equal(kicks, Count("Play Kick"));
 
-        // The one after, the same way: a swipe to the defender's side dodges him, and he runs off.
+        // The one after, the same way: a swipe away from the defender's side dodges him, and he runs off.
         Play("wait 5.4");
         Assert.Contains("playing Idle", Actor("Defender"));
         Play("wait 1.2");
         Assert.Contains("playing Running", Actor("Defender"));
-        Play("swipe 100 300 400 300");
-        Assert.Contains("playing Dodge Right", Actor("Player"));
+        Play("swipe 400 300 100 300");
+        Assert.Contains("playing Dodge Left", Actor("Player"));
         Play("wait 1");
         Assert.DoesNotContain("playing Hit", Actor("Player"));
         Assert.Contains("off screen, playing Sprint", Actor("Defender"));
@@ -215,11 +228,11 @@ public class MatchJobTests : EngineTest
         Hits(4);
         Play("wait " + (int.Parse(Text("HUD/Timer")) + 1));
         Assert.Equal("Quick Sniper", Text("GameOver/GameOverTitle"));
-        Assert.Equal(new[] { "SCORE", "00315" }, new[] { Text("GameOver/Heading"), Text("GameOver/Value") });
+        Assert.Equal(new[] { "SCORE", "00307" }, new[] { Text("GameOver/Heading"), Text("GameOver/Value") });
         Assert.True(Find("GameOver/NewHighscore").activeSelf);
-        Assert.True(Recorded("PlayGameServices.submitScore example-highscores 315"));
+        Assert.True(Recorded("PlayGameServices.submitScore example-highscores 307"));
         GameplayStatistics statistics = GameplayStatistics.MainStatistics;
-        Assert.Equal(new[] { 1, 315, 1, 1, 0 }, new[] { statistics.NumberOfMatchesPlayed, statistics.GetHighestScore(0),
+        Assert.Equal(new[] { 1, 307, 1, 1, 0 }, new[] { statistics.NumberOfMatchesPlayed, statistics.GetHighestScore(0),
             statistics.GetNumberOfMedalsEarned(GameplayPointChallengeConfig.MedalCategory.Bronze), statistics.GetNumberOfMedalsEarned(GameplayPointChallengeConfig.MedalCategory.Silver),
             statistics.GetNumberOfMedalsEarned(GameplayPointChallengeConfig.MedalCategory.Gold) });
 
@@ -233,7 +246,7 @@ public class MatchJobTests : EngineTest
         Assert.Equal("COINS TOTAL", Text("GameOver/Heading"));
         Play("press DismissButton OnClick", "wait 1", "press GameOver RetryButtonPressed", "wait 5");
         Assert.Equal("Quick Sniper", Scene);
-        Assert.Equal("00315", Text("HUD/HighScore"));
+        Assert.Equal("00307", Text("HUD/HighScore"));
         Assert.Equal(30f, GameplayOptions.SharedOptions.CoinsEarned);
         Assert.Empty(EngineHost.Errors);
     }

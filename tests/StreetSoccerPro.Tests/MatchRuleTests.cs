@@ -127,7 +127,7 @@ public class MatchRuleTests : EngineTest
     }
 
     [Fact]
-    public void ATargetCountsOneHitPerBallAndABullseyeWithinAQuarterOfItsRadius()
+    public void ATargetCountsOneHitPerBallABullseyeWithinAQuarterOfItsRadiusAndPointsByTheContactsShareOfIt()
     {
         Program.Start(DataFolder);
         Play("load Quick Sniper");
@@ -148,6 +148,11 @@ public class MatchRuleTests : EngineTest
         target.CollideWithBall(null, second);
         target.CollideWithBall(null, SceneKit.Make("Third").Add<BallController>());
         Assert.Equal(new[] { true, false }, hits);
+
+        // Its linear points fall from 25 at the centre to 5 at the rim of its radius.
+        var points = Find("Gameplay/Mode").GetComponent<StreetSoccerPro.Gameplay.TargetSequence.TargetSequenceScoreComponent>();
+        Assert.Equal(new[] { 15f, 5f }, new[] { 0.25f, 0.5f }.Select(offset =>
+            points.AddEntry(new TargetEventArgs(target, null, false, centre + new Vector3(0f, offset, 0f))).Total.CompositeValue));
     }
 
     [Fact]

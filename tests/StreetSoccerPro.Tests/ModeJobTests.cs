@@ -49,7 +49,7 @@ public class ModeJobTests : EngineTest
         Hit("Gameplay/Target", 0.4f);
         Assert.Equal("6", Text("Precision HUD/ThrowsLeft"));
         Assert.Equal("x2", Text("Precision HUD/ComboCounter/Combo"));
-        Assert.Equal("+52", Text("Precision HUD/Popup/Points"));
+        Assert.Equal("+40", Text("Precision HUD/Popup/Points"));
         for (int i = 0; i < 5; i++)
         {
             Play(Miss, "wait 1.5");
@@ -61,8 +61,8 @@ public class ModeJobTests : EngineTest
         Assert.Equal("2", Text("Precision HUD/ThrowsLeft"));
         Assert.Null(Find("GameOver"));
         Play(Miss, "wait 1.5", Miss, "wait 2.5");
-        Assert.Equal("00140", Text("GameOver/Value"));
-        Assert.Equal(140, GameplayStatistics.MainStatistics.GetHighestScore(1));
+        Assert.Equal("00127", Text("GameOver/Value"));
+        Assert.Equal(127, GameplayStatistics.MainStatistics.GetHighestScore(1));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -101,6 +101,18 @@ public class ModeJobTests : EngineTest
         Assert.True(Find("GameOver/NewHighscore").activeSelf);
         int score = GameplayStatistics.MainStatistics.GetHighestScore(3);
         Assert.Equal(new[] { "PlayGameServices.submitScore example-highscores " + score }, EngineHost.Records.Where(record => record.Contains("submitScore")));
+    }
+
+    [Fact]
+    public void UltimateSniperEndsAsAFailureWhenASubmodeFails()
+    {
+        StartMode("UltimateSniperButtonPressed");
+        var sequence = (SequentialGameplayMode)Find("Gameplay").GetComponent<GameplayController>().GameplayMode;
+        sequence.Submodes[0].CommitGameplayCompletion(false);
+        Play("wait 60");
+        Assert.Equal("Ultimate Sniper", Text("GameOver/GameOverTitle"));
+        Assert.Null(Find("Precision HUD"));
+        Assert.Equal(0, GameplayStatistics.MainStatistics.NumberOfMatchesPlayed);
     }
 
     [Fact]

@@ -71,10 +71,11 @@ namespace StreetSoccerPro.Gameplay.TargetSequence
 			SphereCollider colliderRef = args.TargetController.ReferenceCollider;
 			Transform colliderTransform = colliderRef.transform;
 
-			// Cast to Vector2 drops local z, so accuracy is measured in the target's face plane.
+			// Cast to Vector2 drops local z, so accuracy is measured in the target's face plane, in the
+			// collider's own units like its radius.
 			Vector2 contactOffset = colliderTransform.InverseTransformPoint(args.ContactPoint);
 			float contactMagnitude = contactOffset.magnitude;
-			float colliderMagnitude = colliderTransform.lossyScale.magnitude * colliderRef.radius;
+			float colliderMagnitude = colliderRef.radius;
 			
 			// Centre hit gives weight 1 (max points) and the rim or beyond gives 0 (min). For
 			// example, an offset of half the radius gives a weight of 0.5, halfway between the
