@@ -8,14 +8,14 @@ using System.Collections.Generic;
 /// </summary>
 public class AudioClipWrapper : MonoBehaviour
 {
-	private const string AudioManagerPrefabName = "AudioClipWrapper";
+	private const string MainWrapperPrefabName = "AudioClipWrapper";
 	
 	private static AudioClipWrapper mainWrapper;
 
 	public static AudioClipWrapper MainWrapper {
 		get {
 			if (mainWrapper == null) {
-				mainWrapper = SingletonUtility.LoadSingleton<AudioClipWrapper>(AudioManagerPrefabName);
+				mainWrapper = SingletonUtility.LoadSingleton<AudioClipWrapper>(MainWrapperPrefabName);
 			}
 			return mainWrapper;
 		}

@@ -296,13 +296,13 @@ public class CustomizationController : MonoBehaviour
 			return 0;
 		}
 		
-		int color = 0;
-		if (!SelectedItemColorsByItemName.TryGetValue(item.name, out color))
+		int colorIndex = 0;
+		if (!SelectedItemColorsByItemName.TryGetValue(item.name, out colorIndex))
 		{
 			return 0;
 		}
 		
-		return color;
+		return colorIndex;
 	}
 	
 	public CustomizationItemColors GetItemSelectedColor(CustomizationItem item)

@@ -56,7 +56,7 @@ public class CustomizationUnlockAchievementController : AchievementController
 	{
 		// Cleared first so nothing fires during teardown.
 		running = false;
-		EndListeningTocustomizationEvents();
+		EndListeningToCustomizationEvents();
 		base.OnDestroy();
 	}
 	#endregion
@@ -101,7 +101,7 @@ public class CustomizationUnlockAchievementController : AchievementController
 	#endregion
 	
 	#region Event Processing
-	private void EndListeningTocustomizationEvents()
+	private void EndListeningToCustomizationEvents()
 	{
 		if (customizationController == null)
 			return;

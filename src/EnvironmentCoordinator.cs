@@ -19,9 +19,9 @@ public class EnvironmentCoordinator : MonoBehaviour
 		{
 			GameplayOptions options = GameplayOptions.SharedOptions;
 			GameplayConfig config = GameplayConfig.SharedConfig;
-			GameplayDifficultyConfig difficuluyConfig = options.GetSelectedDifficultyConfig(config);
+			GameplayDifficultyConfig difficultyConfig = options.GetSelectedDifficultyConfig(config);
 
-			return difficuluyConfig.EnvironmentSceneName;
+			return difficultyConfig.EnvironmentSceneName;
 		}
 	}
 	

@@ -265,7 +265,7 @@ public class GameOverUICoordinator : MonoBehaviour
 		AdBannerController.UIPresented += AdBannerControllerUIPresented;
 	}
 	
-	public void AdBannerControllerUIPresented(AdBannerUIController arg1, bool presented)
+	public void AdBannerControllerUIPresented(AdBannerUIController controller, bool presented)
 	{
 		uiUnresponsive = presented;
 	}

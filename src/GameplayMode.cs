@@ -225,12 +225,12 @@ public class GameplayMode : MonoBehaviour {
 		
 		// Update statistics.
 		var ball = args.BallController;
-		var actStatistics = GameplayStatistics.MainStatistics;
+		var statistics = GameplayStatistics.MainStatistics;
 		var player = ball.Owner;
 		
 		// Counts hits per animation name of the owner's last throw.
-		actStatistics.SetNumberOfThrows(player.LastThrowAnimationName,
-			actStatistics.GetNumberOfThrows(player.LastThrowAnimationName) + 1
+		statistics.SetNumberOfThrows(player.LastThrowAnimationName,
+			statistics.GetNumberOfThrows(player.LastThrowAnimationName) + 1
 		);
 		
 	}

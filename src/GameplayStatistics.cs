@@ -59,11 +59,11 @@ public class GameplayStatistics : MonoBehaviour
 						return numberOfMatchesPlayed;
 				}
 				set {
-						int match = numberOfMatchesPlayed;
+						int previousValue = numberOfMatchesPlayed;
 						numberOfMatchesPlayed = value;
 						// Change events are skipped while loading, so restoring saved values does
 						// not look like player progress.
-						if (numberOfMatchesPlayed != match && AreEventsEnabled) {
+						if (numberOfMatchesPlayed != previousValue && AreEventsEnabled) {
 								EventUtilities.Notify<GameplayStatistics> (NumberOfMatchesPlayedChanged, this);
 						}
 				}
@@ -76,9 +76,9 @@ public class GameplayStatistics : MonoBehaviour
 						return longestTargetStreak;
 				}
 				set {
-						int match = longestTargetStreak;
+						int previousValue = longestTargetStreak;
 						longestTargetStreak = value;
-						if (longestTargetStreak != match && AreEventsEnabled) {
+						if (longestTargetStreak != previousValue && AreEventsEnabled) {
 								EventUtilities.Notify<GameplayStatistics> (LongestTargetStreakChanged, this);
 						}
 				}
@@ -91,9 +91,9 @@ public class GameplayStatistics : MonoBehaviour
 						return longestBullseyeStreak;
 				}
 				set {
-						int match = longestBullseyeStreak;
+						int previousValue = longestBullseyeStreak;
 						longestBullseyeStreak = value;
-						if (longestBullseyeStreak != match && AreEventsEnabled) {
+						if (longestBullseyeStreak != previousValue && AreEventsEnabled) {
 								EventUtilities.Notify<GameplayStatistics> (LongestBullseyeStreakChanged, this);
 						}
 				}

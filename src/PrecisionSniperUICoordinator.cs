@@ -68,7 +68,7 @@ public class PrecisionSniperUICoordinator : InGameUICoordinator
     {
         GameplayMode.ComboCounter.HitAdded += GameplayModeComboCounterHitAdded;
         GameplayMode.ComboCounter.SequenceEnded += GameplayModeComboCounterSequenceEnded;
-        GameplayMode.ThrowsAdvanced += GameplayModeTargetHitScored;
+        GameplayMode.ThrowsAdvanced += GameplayModeThrowsAdvanced;
         GameplayMode.ScoreEntryAdded += GameplayModeScoreEntryAdded;
         UIEnabled = true;
         UpdateUI();
@@ -124,11 +124,11 @@ public class PrecisionSniperUICoordinator : InGameUICoordinator
         UIEnabled = false;
         GameplayMode.ComboCounter.HitAdded -= GameplayModeComboCounterHitAdded;
         GameplayMode.ComboCounter.SequenceEnded -= GameplayModeComboCounterSequenceEnded;
-        GameplayMode.ThrowsAdvanced -= GameplayModeTargetHitScored;
+        GameplayMode.ThrowsAdvanced -= GameplayModeThrowsAdvanced;
         GameplayMode.ScoreEntryAdded -= GameplayModeScoreEntryAdded;
     }
 
-    public void GameplayModeTargetHitScored(PrecisionSniperGameplayMode obj)
+    public void GameplayModeThrowsAdvanced(PrecisionSniperGameplayMode obj)
     {
         // Several throws in a short burst collapse into one refresh 0.1 s after the last of them.
         CancelInvoke("UpdateUI");

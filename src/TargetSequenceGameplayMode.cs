@@ -372,27 +372,27 @@ public class TargetSequenceGameplayMode : GameplayMode
 	private void TeardownCurrentStage()
 	{
 		// Before the first MoveNext, Current is the default value (null), so this does nothing.
-		TargetSequenceStage nextStage = this.CurrentStageEnumerator.Current;
-		if (nextStage == null)
+		TargetSequenceStage currentStage = this.CurrentStageEnumerator.Current;
+		if (currentStage == null)
 		{
 			return;
 		}
 
-		nextStage.EndGameplay();
-		nextStage.Cleared -= this.CurrentStageCleared;
+		currentStage.EndGameplay();
+		currentStage.Cleared -= this.CurrentStageCleared;
 	}
 
 	private void SetupCurrentStage()
 	{
-		TargetSequenceStage nextStage = this.CurrentStageEnumerator.Current;
-		if (nextStage == null)
+		TargetSequenceStage currentStage = this.CurrentStageEnumerator.Current;
+		if (currentStage == null)
 		{
 			return;
 		}
 
-		nextStage.Cleared += this.CurrentStageCleared;
+		currentStage.Cleared += this.CurrentStageCleared;
 
-		nextStage.BeginGameplay(this);
+		currentStage.BeginGameplay(this);
 	}
 
 	public void CurrentStageCleared(TargetSequenceStage stage)

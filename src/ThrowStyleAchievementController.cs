@@ -65,12 +65,12 @@ public class ThrowStyleAchievementController : AchievementController
 	/// reference.
 	/// </summary>
 	public override void EndListeningToGameplayEvents() {
-		EndListeningToPointChallengeEvents();
+		EndListeningToStatisticsEvents();
 		statistics = null;
 		base.EndListeningToGameplayEvents();
 	}
 
-	private void EndListeningToPointChallengeEvents() {
+	private void EndListeningToStatisticsEvents() {
 		if (statistics == null) {
 			return;
 		}

@@ -245,8 +245,8 @@ public class UITableController<TableCellType> : MonoBehaviour where TableCellTyp
             return;
         }
 
-        Transform obj = moveUsingTween ? MovementController.ToTransform : Grid.transform;
-        obj.localPosition = new Vector3(gridPositionX, Grid.transform.localPosition.y, Grid.transform.localPosition.z);
+        Transform movedTransform = moveUsingTween ? MovementController.ToTransform : Grid.transform;
+        movedTransform.localPosition = new Vector3(gridPositionX, Grid.transform.localPosition.y, Grid.transform.localPosition.z);
         
         if (moveUsingTween)
         {

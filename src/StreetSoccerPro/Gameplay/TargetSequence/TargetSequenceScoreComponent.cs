@@ -75,12 +75,12 @@ namespace StreetSoccerPro.Gameplay.TargetSequence
 			// collider's own units like its radius.
 			Vector2 contactOffset = colliderTransform.InverseTransformPoint(args.ContactPoint);
 			float contactMagnitude = contactOffset.magnitude;
-			float colliderMagnitude = colliderRef.radius;
+			float colliderRadius = colliderRef.radius;
 			
 			// Centre hit gives weight 1 (max points) and the rim or beyond gives 0 (min). For
 			// example, an offset of half the radius gives a weight of 0.5, halfway between the
 			// two.
-			float contactWeight = 1.0f - Mathf.Clamp01(contactMagnitude / colliderMagnitude);
+			float contactWeight = 1.0f - Mathf.Clamp01(contactMagnitude / colliderRadius);
 			float linearPoints = Mathf.Lerp(this.minLinearPoints, this.maxLinearPoints, contactWeight);
 
 			entry.Total.SetOffset("LinearPoints", linearPoints);
