@@ -177,7 +177,6 @@ public class AdBannerUIController : MonoBehaviour
 
     public void DefaultAdBannerWasPressed(UIAction action)
     {
-        AdController adController = AdController.SharedController;
-        adController.VisitDefaultUrl();
+        AdController.SharedController.VisitDefaultUrl();
     }
 }

@@ -29,7 +29,6 @@ public class ClampedThrowInputCalculator : ThrowInputCalculator
 		float impulseMagnitudeRatio = Mathf.Sqrt(effectiveImpulseMagnitude / MaxImpulseMagnitude);
 		
 		// Offset is added after normalizing, so it can change the length as well as the direction.
-		Vector3 impulse = (finalDirection.normalized + Offset) * MaxImpulseMagnitude * impulseMagnitudeRatio;
-		return impulse;
+		return (finalDirection.normalized + Offset) * MaxImpulseMagnitude * impulseMagnitudeRatio;
 	}
 }

@@ -206,8 +206,7 @@ public class MainMenuUIController : MonoBehaviour
 	{
 		FlurryBinding.logEvent("Promo Button Pressed");
 		
-		PromoAppController promoAppController = PromoAppController.SharedController;
-		promoAppController.VisitUrlForPlatform(Application.platform);
+		PromoAppController.SharedController.VisitUrlForPlatform(Application.platform);
 	}
 	#endregion
 }

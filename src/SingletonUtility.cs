@@ -18,9 +18,7 @@ public static class SingletonUtility
 		}
 
 		// Null when the found object lacks the component.
-		var singleton = singletonGameObject.GetComponent<ComponentType>();
-
-		return singleton;
+		return singletonGameObject.GetComponent<ComponentType>();
 	}
 
 	private static ComponentType LoadSingletonFromPrefab<ComponentType>(string prefabName)
@@ -47,8 +45,6 @@ public static class SingletonUtility
 		singletonInstance.name = prefabName;
 		UnityEngine.Object.DontDestroyOnLoad(singletonInstance);
 
-		var singleton = singletonInstance.GetComponent<ComponentType>();
-
-		return singleton;
+		return singletonInstance.GetComponent<ComponentType>();
 	}
 }

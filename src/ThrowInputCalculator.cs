@@ -55,9 +55,7 @@ public class ThrowInputCalculator {
 		var magnitude = Velocity + Length;
 		// The offset is added to the unit direction before scaling, so (0, 0.2, 0) lifts the shot
 		// by a fifth of the magnitude.
-		var impulse = (force.normalized + Offset) * magnitude;
-		
-		return impulse;
+		return (force.normalized + Offset) * magnitude;
 
 	}
 	
