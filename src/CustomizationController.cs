@@ -343,7 +343,6 @@ public class CustomizationController : MonoBehaviour
 		}
 		
 		GameplayOptions options = GameplayOptions.SharedOptions;
-		// The shot type's unlocked flag is set here.
 		shotType.Unlocked = options.PayCoins(shotType.CoinCost);
 		
 		UnlockedShotTypes[shotType.name] = shotType.Unlocked;

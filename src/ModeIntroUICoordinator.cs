@@ -159,8 +159,6 @@ public class ModeIntroUICoordinator : IntroUICoordinator
     {
         GameplayOptions options = GameplayOptions.SharedOptions;
         GameplayConfig configs = GameplayConfig.SharedConfig;
-        // The difficulty index is stepped with the difficulty config index helpers, as the next
-        // handler does too.
         options.SelectedDifficultyIndex = configs.GetPreviousDifficultyConfigIndex(options.SelectedDifficultyIndex);
 
         SetupUI();

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on that need no match: timers, notifications, options, lists, attributes.</summary>
+/// <summary>The rules the game rests on that need no match: timers, notifications, options, lists, attributes.</summary>
 public class CoreRuleTests : EngineTest
 {
     [Fact]

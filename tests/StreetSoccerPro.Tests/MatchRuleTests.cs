@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Medal = GameplayPointChallengeConfig.MedalCategory;
 
-/// <summary>The rules the match jobs rest on: streaks, combos, challenges, achievements, swipes, throws, targets and the difficulty table.</summary>
+/// <summary>The rules a match rests on: streaks, combos, challenges, achievements, swipes, throws, targets and the difficulty table.</summary>
 public class MatchRuleTests : EngineTest
 {
     [Fact]

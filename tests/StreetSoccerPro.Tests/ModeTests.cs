@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14-16 and 22: the Precision Sniper, Shatter and Ultimate Sniper matches, and the achievements that follow play.</summary>
-public class ModeJobTests : EngineTest
+/// <summary>The Precision Sniper, Shatter and Ultimate Sniper matches, and the achievements that follow play.</summary>
+public class ModeTests : EngineTest
 {
     private const string Miss = "swipe 240 100 420 700";
 

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7, 10-13, 17-20, 25 and 27: a Quick Sniper match played by swipes, from its set-up to its end.</summary>
-public class MatchJobTests : EngineTest
+/// <summary>A Quick Sniper match played by swipes, from its set-up to its end.</summary>
+public class MatchTests : EngineTest
 {
     private static IEnumerable<GameObject> Balls
     {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21, 23 and 24: customization, what survives a restart, and the graphics quality.</summary>
-public class ProgressJobTests : EngineTest
+/// <summary>Customization, what survives a restart, and the graphics quality.</summary>
+public class ProgressTests : EngineTest
 {
     [Fact]
     public void CustomizationWrapsBuysPaintsAndSaves()

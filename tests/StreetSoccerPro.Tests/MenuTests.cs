@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-9, 26 and 28: boot, the menus, the intro and loading screens, analytics and native callbacks.</summary>
-public class MenuJobTests : EngineTest
+/// <summary>Boot, the menus, the intro and loading screens, analytics and native callbacks.</summary>
+public class MenuTests : EngineTest
 {
     [Fact]
     public void BootSignsInStartsAdsAndFlurryThenOpensTheMainMenu()
