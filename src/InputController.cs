@@ -16,7 +16,7 @@ public class InputController : MonoBehaviour
 	[SerializeField]
 	private string throwingRaycastTargetTag;
 
-	private Dictionary<FingerGestures.SwipeDirection, FingerSwipeHandler> swiperHandlersByDirection;
+	private Dictionary<FingerGestures.SwipeDirection, FingerSwipeHandler> swipeHandlersByDirection;
 
 	#region Nested Classes
 
@@ -36,19 +36,19 @@ public class InputController : MonoBehaviour
 		get { return gameplayCamera; }
 	}
 
-	private Dictionary<FingerGestures.SwipeDirection, FingerSwipeHandler> SwiperHandlersByDirection
+	private Dictionary<FingerGestures.SwipeDirection, FingerSwipeHandler> SwipeHandlersByDirection
 	{
 		get
 		{
 			// Filled lazily on the first swipe, through the virtual setup method.
-			if(swiperHandlersByDirection == null)
+			if(swipeHandlersByDirection == null)
 			{
-				swiperHandlersByDirection = new Dictionary<FingerGestures.SwipeDirection, FingerSwipeHandler>();
+				swipeHandlersByDirection = new Dictionary<FingerGestures.SwipeDirection, FingerSwipeHandler>();
 				
-				SetupFingerSwipeHandlers(swiperHandlersByDirection);
+				SetupFingerSwipeHandlers(swipeHandlersByDirection);
 			}
 			
-			return swiperHandlersByDirection;
+			return swipeHandlersByDirection;
 		}
 	}
 
@@ -92,7 +92,7 @@ public class InputController : MonoBehaviour
 		FingerGestures.SwipeDirection swipeDirection = GetSwipeDirection(fingerDirection);
 		
 		FingerSwipeHandler handler;
-		if(SwiperHandlersByDirection.TryGetValue(swipeDirection, out handler))
+		if(SwipeHandlersByDirection.TryGetValue(swipeDirection, out handler))
 		{
 			handler(gesture);
 		}

@@ -7,14 +7,14 @@ public class IntroUICoordinator : MonoBehaviour
 	{
 		get {
 			// Returns null when no mode is selected, and the loader then gets a null scene name.
-			GameplayModeConfig gameplayMode = GameplayOptions.SharedOptions.GetSelectedModeConfig(GameplayConfig.SharedConfig);
+			GameplayModeConfig modeConfig = GameplayOptions.SharedOptions.GetSelectedModeConfig(GameplayConfig.SharedConfig);
 			
-			if (gameplayMode == null)
+			if (modeConfig == null)
 			{
 				return null;
 			}
 			
-			return gameplayMode.PlayingSceneName;
+			return modeConfig.PlayingSceneName;
 		}
 	}
 	#endregion

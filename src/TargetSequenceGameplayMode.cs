@@ -86,7 +86,7 @@ public class TargetSequenceGameplayMode : GameplayMode
 				this.targetRespawnTimeout.BaseValue = this.TargetRespawnTimeoutBase;
 			}
 
-			return this.targetRespawnTimeout; ;
+			return this.targetRespawnTimeout;
 		}
 	}
 
